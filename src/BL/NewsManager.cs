@@ -1,0 +1,24 @@
+using NorraLix.Helpers;
+using NorraLix.Models.Response;
+using System.Threading.Tasks;
+
+namespace NorraLix.BL
+{
+    public class NewsManager
+    {
+        #region Public Constructors
+
+        public NewsManager()
+        {
+        }
+
+        #endregion Public Constructors
+
+        public async Task<NewsResponseModel> GetNews()
+        {
+            var serviceManager = new ServiceManager();
+            var response = await serviceManager.Get<NewsResponseModel>(Constraints.News ?? "");
+            return response;
+        }
+    }
+}

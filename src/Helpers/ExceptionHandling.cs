@@ -1,0 +1,13 @@
+namespace NorraLix.Helpers
+{
+    public class ExceptionHandling
+    {
+        #region Public Constructors
+
+        public ExceptionHandling()
+        {
+        }
+
+        #endregion Public Constructors
+    }
+}

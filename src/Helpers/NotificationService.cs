@@ -1,0 +1,13 @@
+namespace NorraLix.Helpers
+{
+    internal class NotificationService
+    {
+        #region Public Constructors
+
+        public NotificationService()
+        {
+        }
+
+        #endregion Public Constructors
+    }
+}

@@ -1,0 +1,11 @@
+namespace NorraLix.Models.Services.Enums
+{
+    public class ShoppingCartItemModel
+    {
+        public enum ShoppingCartType
+        {
+            ShoppingCart = 1,
+            Wishlist = 2
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using NorraLix.Helpers;
+using NorraLix.Models.Services;
+using NorraLix.Models.Services.Response;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace NorraLix.ViewModels.BO.Products
+{
+    /// <summary>
+    /// Keeps the seller's product list, loaded newest first, and appends further pages when the
+    /// view asks for more.
+    /// </summary>
+    public class ProductListPageViewModel:BaseViewModel
+    {
+        private ObservableCollection<ProductModel> _products;
+        public ObservableCollection<ProductModel> Products
+        {
+            get { return _products; }
+            set { _products = value; NotifyPropertyChanged("Products"); }
+        }
+
+        Command<object> tappedCommand;
+        public ProductListPageViewModel()
+        {
+            LoadProducts();
+            LoadMoreItemsCommand = new Command<object>(LoadMoreItems);
+        }
+
+        public async void LoadProducts()
+        {
+            
+            ServiceManager serviceManager = new ServiceManager();
+             
+            IsBusy = true;
+            // The first request sends no page parameter; later pages start counting from 2 in
+            // LoadMoreItems.
+            ProductResponseModel __result = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}");
+            if (__result == null)
+            {
+                IsBusy = false;
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Ürünler Yüklenemedi");
+                return;
+            }
+            // Ordering by descending id puts the newest products first; pages appended later are
+            // added as they arrive, unsorted.
+            this.Products = new ObservableCollection<ProductModel>(__result.products.OrderByDescending(x => x.id));
+            IsBusy = false;
+            NotifyPropertyChanged("Products");
+        }
+
+        public async void AddProducts(int page=0)
+        {
+            
+            ServiceManager serviceManager = new ServiceManager();
+            
+            ProductResponseModel __result = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}&page={page}");
+            if (__result == null)
+            {
+                // Steps the counter back so the next scroll asks for the same page again instead
+                // of skipping it.
+                pageNo--;
+                Acr.UserDialogs.UserDialogs.Instance.Alert("Ürünler Yüklenemedi");
+                return;
+            }
+            if (!__result.products.Any())
+            {
+                // An empty page means the end of the list; stepping back keeps later scrolls
+                // asking for the next page rather than counting past it.
+                pageNo--;
+            }
+            foreach (var item in __result.products)
+            {
+                // Requires Products to be set already; if the first load failed this throws a
+                // NullReferenceException.
+                this.Products.Add(item);
+            }
+            NotifyPropertyChanged("Products");
+        }
+
+        public Command<object> LoadMoreItemsCommand
+        {
+            get;
+            set;
+        }
+        /// <summary>
+        /// Starts at 1 because the first page comes from LoadProducts, so the first scroll asks for
+        /// page 2.
+        /// </summary>
+        int pageNo = 1;
+        public async void LoadMoreItems(object obj)
+        {
+            
+            try
+            {
+                IsBusy = true;
+                pageNo++;
+                // AddProducts is not awaited, so IsBusy is cleared before the page arrives, and
+                // the catch cannot see errors raised inside it.
+                AddProducts(pageNo);
+
+                IsBusy = false;
+            }
+            catch { IsBusy = false; }
+            
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using NorraLix.Helpers;
+using NorraLix.Models;
+using NorraLix.Models.Services;
+using NorraLix.Models.Services.Response;
+using Acr.UserDialogs;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Syncfusion.ListView.XForms;
+
+
+namespace NorraLix.ViewModels.BO.ServiceRequest
+{
+    /// <summary>
+    /// Shows the current vendor's service requests, newest first, using the base class's
+    /// GetServiceRequestByVendorId.
+    /// </summary>
+    public class ServiceRequestListPageViewModel : ViewModels.ServiceRequest.ServiceRequestViewModel
+    {
+
+        ObservableCollection<ServiceRequestModel> _serviceRequestList;
+        public ObservableCollection<ServiceRequestModel> ServiceRequestList
+        {
+            get { return _serviceRequestList; }
+            set
+            {
+                _serviceRequestList = value;
+                NotifyPropertyChanged(nameof(ServiceRequestList));
+            }
+        }
+
+        public ServiceRequestListPageViewModel()
+        {
+
+        }
+
+        internal async void LoadServiceRequestList()
+        {
+            IsBusy = true;
+            // A customer without a vendor has no requests; the list is left untouched.
+            if (App.CurrentCustomer.vendor_id == 0)
+            {
+                IsBusy = false;
+                return;
+            }
+
+            ServiceRequestResponseModel serviceRequestItem = await GetServiceRequestByVendorId(App.CurrentCustomer.vendor_id);
+
+            if (serviceRequestItem==null)
+            {
+                IsBusy = false;
+                UserDialogs.Instance.Alert("Lütfen daha sonra tekrar deneyiniz...");
+                return;
+            }
+
+            // An empty result keeps the previous list, so a vendor whose last request was deleted
+            // still sees old entries until the page is rebuilt.
+            if (serviceRequestItem.ServiceRequests.Any())
+            {
+                // Sorted by CreatedDate descending; since saves reset CreatedDate, an edited
+                // request moves to the top.
+                ServiceRequestList = new ObservableCollection<ServiceRequestModel>(serviceRequestItem.ServiceRequests?.OrderByDescending(x => x.CreatedDate));
+            }
+
+            IsBusy = false;
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using System.Drawing;
+using Color = Xamarin.Forms.Color;
+using NorraLix.Views.Partner;
+using NorraLix.Views.BO.Products;
+using System.Collections.Generic;
+using NorraLix.ViewModels.BO.Products;
+using NorraLix.ViewModels;
+using NorraLix.Views;
+using System.Collections.ObjectModel;
+using NorraLix.Views.BO.Condolences;
+using NorraLix.Control;
+using NorraLix.Models;
+using FFImageLoading.Forms;
+using Sharpnado.Shades;
+using Syncfusion.XForms.Border;
+
+namespace NorraLix.Views.BO.Products
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class CreateProductPage : ContentPage
+	{
+        /// <summary>
+        /// Partner page for creating or editing a product; a PENDING partner gets no navigation bar
+        /// and no back button.
+        /// </summary>
+        public CreateProductPage()
+        {
+            InitializeComponent();
+			FrameSearch.IsVisible = false;
+            if (MainPage.userConnected != null && MainPage.userConnected.state == "PENDING")
+            {
+                NavigationPage.SetHasNavigationBar(this, false);
+                NavigationPage.SetHasBackButton(this, false);
+            }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+			(App.Current as App).viewModelbasket.ToggleBasketImage();
+
+            // Fills the form from MainPage.productToModify whenever a user is connected, so that
+            // product must be set before this page appears.
+            if (MainPage.userConnected != null)
+            {
+                List<Categories> list   = (this.BindingContext as CreateProductViewModel).Categories.ToList();
+                // FindIndex compares by reference here and returns -1 when no category matches,
+                // which leaves the picker with no selection.
+                int index               = list.FindIndex(m => m == MainPage.productToModify.Category);
+                (this.BindingContext as CreateProductViewModel).Categories = new ObservableCollection<Categories>(list);
+                this.Categories.SelectedIndex = index;
+                ProductNameEntry.Text   = MainPage.productToModify.ProductName;
+                productPriceEntry.Text  = MainPage.productToModify.Price.ToString();
+            }
+
+            // Unfocus keeps the picker from taking focus when the page appears or reappears.
+            picker.Unfocus();
+
+            // LockBar here and UnLockBar in OnDisappearing form a pair; the bar stays locked only
+            // while this page is shown.
+            if(this.BindingContext != null)
+            {
+                (BindingContext as CreateProductViewModel).LockBar();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            if (this.BindingContext != null)
+            {
+                (BindingContext as CreateProductViewModel).UnLockBar();
+            }
+        }
+
+        /// <summary>
+        /// Builds the thumbnail for a picture not yet uploaded: the image above a small red round
+        /// remove button.
+        /// </summary>
+        private DataTemplate CreateNotUploadedPictureTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var pictureImage = new CachedImage
+                {
+                    Aspect = Aspect.AspectFill,
+                    HeightRequest = 100,
+                    Margin = new Thickness(0, 0, 0, 0),
+                    VerticalOptions = LayoutOptions.End
+                };
+                pictureImage.SetBinding(CachedImage.SourceProperty, "ImageSource");
+
+                // The page's own resources are checked first, then the application's; if neither
+                // has the key, FontFamily ends up null.
+                object fontFamily;
+                if (!Resources.TryGetValue("FontAwesomeSolid", out fontFamily) && Application.Current != null)
+                {
+                    Application.Current.Resources.TryGetValue("FontAwesomeSolid", out fontFamily);
+                }
+
+                var removeLabel = new Label
+                {
+                    HorizontalOptions = LayoutOptions.Center,
+                    Text = "\uF00D",
+                    IsVisible = true,
+                    FontSize = 12,
+                    FontFamily = fontFamily as string,
+                    TextColor = Color.White,
+                    FontAttributes = FontAttributes.None,
+                    VerticalOptions = LayoutOptions.CenterAndExpand
+                };
+
+                var removeTap = new TapGestureRecognizer();
+                removeTap.Tapped += RemoveNotUploadedPicture;
+                // The CommandParameter is bound to the item itself, so RemoveNotUploadedPicture
+                // can tell which picture was tapped.
+                removeTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+
+                // The negative top margin pulls the 15x15 button 20 units up so it overlaps the
+                // bottom of the 100-high image.
+                var removeBorder = new SfBorder
+                {
+                    HorizontalOptions = LayoutOptions.Center,
+                    Margin = new Thickness(0, -20, 0, 0),
+                    CornerRadius = new Thickness(50),
+                    WidthRequest = 15,
+                    HeightRequest = 15,
+                    HasShadow = false,
+                    VerticalOptions = LayoutOptions.Center
+                };
+                removeBorder.SetValue(SfBorder.BackgroundColorProperty, Color.Red);
+                // A width and height of -1 let the button keep its own size, placed 25 units from
+                // the left.
+                AbsoluteLayout.SetLayoutBounds(removeBorder, new Xamarin.Forms.Rectangle(25, 0.1, -1, -1));
+                removeBorder.GestureRecognizers.Add(removeTap);
+                removeBorder.Content = removeLabel;
+
+                var removeShadow = new Shadows
+                {
+                    HorizontalOptions = LayoutOptions.Center,
+                    CornerRadius = 50,
+                    VerticalOptions = LayoutOptions.Center,
+                    Shades = new ReadOnlyCollection<Shade>(new List<Shade>
+                    {
+                        new Shade
+                        {
+                            Offset = new Xamarin.Forms.Point(0, 0),
+                            Opacity = 0.9,
+                            Color = Color.FromRgb(87, 87, 87),
+                            BlurRadius = 10
+                        }
+                    }),
+                    Content = removeBorder
+                };
+
+                var pictureStack = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.Center,
+                    WidthRequest = 75
+                };
+                pictureStack.Children.Add(pictureImage);
+                pictureStack.Children.Add(removeShadow);
+
+                var pictureLayout = new AbsoluteLayout
+                {
+                    VerticalOptions = LayoutOptions.Start,
+                    HorizontalOptions = LayoutOptions.FillAndExpand
+                };
+                pictureLayout.Children.Add(pictureStack);
+
+                return pictureLayout;
+            });
+        }
+    }
+}

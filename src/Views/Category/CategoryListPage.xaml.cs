@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NorraLix.Views.Category
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CategoryListPage : ContentPage
+    {
+        /// <summary>
+        /// InitializeComponent builds the placeholder label declared in the XAML.
+        /// </summary>
+        public CategoryListPage()
+        {
+            InitializeComponent();
+        }
+    }
+
+}

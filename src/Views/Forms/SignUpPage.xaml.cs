@@ -1,0 +1,64 @@
+using System;
+using System.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using NorraLix.ViewModels.Forms;
+using NorraLix.ViewModels.Home;
+using NorraLix.Resources;
+using NorraLix.Views.Home;
+using Com.OneSignal;
+using System.Runtime.CompilerServices;
+using NorraLix.Models;
+using System.Net.Http;
+using NorraLix.Helper;
+using Xamarin.Essentials;
+
+namespace NorraLix.Views.Forms
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SignUpPage : ContentPage
+    {
+        /// <summary>
+        /// Set once from the BindingContext the XAML declares; stays null if that context is
+        /// replaced with another type, and Clicked_Signup would then throw.
+        /// </summary>
+        SignUpPageViewModel _currentViewModel;
+
+        public SignUpPage()
+        {
+            InitializeComponent();
+            // Must follow InitializeComponent, which creates the XAML BindingContext this reads.
+            _currentViewModel = BindingContext as SignUpPageViewModel;
+        }
+
+        private async void Clicked_Signup(object sender, EventArgs e)
+        {
+            var control = (Syncfusion.XForms.Buttons.SfButton)sender;
+            // Disabling the button until SingUp finishes blocks a second sign-up from repeated
+            // taps.
+            control.IsEnabled = false;
+
+            Vibration.Vibrate(150);
+            await _currentViewModel.SingUp();
+
+            // Skipped if SingUp throws, leaving the button disabled.
+            control.IsEnabled = true;
+        }
+
+        private void Clicked_Login(object sender, EventArgs e)
+        {
+            (Application.Current).MainPage = new NavigationPage(new LoginPage());
+        }
+
+        private async void ToHomePage(object sender, EventArgs e)
+        {
+            (Application.Current).MainPage = new NavigationPage(new HomePage());
+        }
+
+        private async void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e)
+        {
+            // Pops only when MainPage is a NavigationPage with a page below this one.
+            await (Application.Current).MainPage.Navigation.PopAsync();
+        }
+    }
+}
