@@ -18,7 +18,6 @@ using Com.OneSignal;
 using Com.OneSignal.Abstractions;
 using System.Globalization;
 using NorraLix.Views;
-using NorraLix.Views.Service;
 using NorraLix.Views.News;
 
 namespace NorraLix

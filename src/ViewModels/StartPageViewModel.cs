@@ -1,6 +1,5 @@
 using Com.OneSignal;
 using NorraLix.Helpers;
-using NorraLix.Helpers.AppModules;
 using NorraLix.Models;
 using NorraLix.Models.Response;
 using NorraLix.Models.Services;

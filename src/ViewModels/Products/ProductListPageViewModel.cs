@@ -4,7 +4,6 @@ using NorraLix.Models;
 using NorraLix.Models.Services;
 using NorraLix.Models.Services.Response;
 using NorraLix.ViewModels.Home;
-using NorraLix.Views.Products;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

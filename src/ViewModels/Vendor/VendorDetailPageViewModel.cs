@@ -1,6 +1,5 @@
 using NorraLix.BL;
 using NorraLix.Helpers;
-using NorraLix.Helpers.Base;
 using NorraLix.Models.Response;
 using NorraLix.Models.Services;
 using NorraLix.Models.Services.Response;

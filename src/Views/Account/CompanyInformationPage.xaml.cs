@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using NorraLix.Helper;
 using NorraLix.Models;
 using NorraLix.Models.Services;
 using NorraLix.ViewModels.Account;

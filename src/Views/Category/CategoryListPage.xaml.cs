@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace NorraLix.Views.Category
+namespace NorraLix.Views.Categories
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategoryListPage : ContentPage

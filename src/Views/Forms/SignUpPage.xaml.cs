@@ -4,13 +4,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorraLix.ViewModels.Forms;
 using NorraLix.ViewModels.Home;
-using NorraLix.Resources;
 using NorraLix.Views.Home;
 using Com.OneSignal;
 using System.Runtime.CompilerServices;
 using NorraLix.Models;
 using System.Net.Http;
-using NorraLix.Helper;
 using Xamarin.Essentials;
 
 namespace NorraLix.Views.Forms

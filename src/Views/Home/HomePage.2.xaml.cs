@@ -5,15 +5,12 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using Acr.UserDialogs;
-using NorraLix.Controls;
 using NorraLix.Helpers;
 using NorraLix.Models;
 using NorraLix.Models.Request;
-using NorraLix.Resources;
 using NorraLix.Services;
 using NorraLix.ViewModels;
 using NorraLix.ViewModels.Account;
-using NorraLix.ViewModels.Detail;
 using NorraLix.ViewModels.Home;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.TabView;
@@ -32,8 +29,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using FFImageLoading.Forms;
 using Sharpnado.Shades;
-using static NorraLix.Models.BannerModel;
-using static NorraLix.Models.ProductResultModel;
 
 namespace NorraLix.Views.Home
 {

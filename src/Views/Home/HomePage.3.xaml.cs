@@ -13,7 +13,6 @@ using Acr.UserDialogs;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using NorraLix.Views.More;
 using NorraLix.Views.Vendor;
 using Sharpnado.Shades;
 using Syncfusion.XForms.Border;

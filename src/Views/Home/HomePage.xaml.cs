@@ -1,8 +1,5 @@
-using NorraLix.DependencyServices;
 using NorraLix.Helpers;
-using NorraLix.Interfaces;
 using NorraLix.Models.Services;
-using NorraLix.Models.Services.Dto;
 using NorraLix.ViewModels.Home;
 using NorraLix.Views.Account;
 using NorraLix.Views.BO;

@@ -1,9 +1,7 @@
 using Acr.UserDialogs;
 using NorraLix.Helpers;
-using NorraLix.ViewModels.FilterViewModel;
 using NorraLix.ViewModels.Products;
 using NorraLix.Views.Vendor;
-using NorraLix.Views.VendorFavorites;
 using Syncfusion.SfRichTextEditor.XForms;
 using System;
 using Xamarin.Forms;

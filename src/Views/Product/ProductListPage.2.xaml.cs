@@ -1,14 +1,6 @@
 using FFImageLoading.Svg.Forms;
-using NorraLix.Extensions;
-using NorraLix.Interfaces.Services;
-using NorraLix.Messages.Product;
-using NorraLix.Messages.Shared;
-using NorraLix.Services.Providers;
 using NorraLix.Templates;
-using NorraLix.Temps;
 using NorraLix.ViewModels.Products;
-using NorraLix.Views.Message;
-using NorraLix.Views.Shared;
 using NorraLix.Views.Vendor;
 using Sharpnado.Shades;
 using Syncfusion.ListView.XForms;

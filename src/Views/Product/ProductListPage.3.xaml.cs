@@ -1,8 +1,5 @@
 using FFImageLoading.Forms;
-using NorraLix.Services.HttpServices;
-using NorraLix.ViewModels.Posts;
 using NorraLix.ViewModels.Products;
-using NorraLix.Views.Post;
 using Sharpnado.Shades;
 using Syncfusion.DataSource;
 using Syncfusion.XForms.Border;

@@ -1,6 +1,5 @@
 using NorraLix.Models.Services;
 using NorraLix.ViewModels.Products;
-using NorraLix.Views.Product.Details_ProductPage;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using NorraLix.Models.Shared.Api;
 using NorraLix.Services;
 using NorraLix.ViewModels.ServiceRequest;
 using Sharpnado.Shades;

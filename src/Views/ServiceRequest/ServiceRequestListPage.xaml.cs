@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using NorraLix.Localization;
 using NorraLix.Models.Services;
 using NorraLix.Views.Account;
 using NorraLix.Views.BO.ServiceRequest;

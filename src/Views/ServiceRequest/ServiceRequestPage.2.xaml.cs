@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Net.Http;
 using FFImageLoading.Forms;
-using NorraLix.Models.Home;
 using NorraLix.ViewModels.ServiceRequest;
 using Newtonsoft.Json;
 using Plugin.Media;

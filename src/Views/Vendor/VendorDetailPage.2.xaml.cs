@@ -1,7 +1,4 @@
 using FFImageLoading.Forms;
-using NorraLix.Api.Service;
-using NorraLix.Api.Service.IServices;
-using NorraLix.Helper;
 using NorraLix.Models;
 using Syncfusion.SfComboBox.XForms;
 using Xamarin.Forms;

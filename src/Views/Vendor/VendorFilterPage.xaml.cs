@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorraLix.Api.Service;
 using System.Collections.Generic;
 using NorraLix.Models;
 

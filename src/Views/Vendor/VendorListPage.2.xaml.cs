@@ -11,20 +11,7 @@ using Syncfusion.XForms.Border;
 using Sharpnado.Shades;
 using FFImageLoading.Svg.Forms;
 
-using NorraLix.Managers;
-using NorraLix.Constants;
-using NorraLix.Extensions;
-using NorraLix.Models.Filter;
-using NorraLix.Models.Request.Vendor;
-using NorraLix.Models.Response.Address;
-using NorraLix.Templates.Bottom.Vendor;
-using NorraLix.Helpers.Extensions.Linq;
 using NorraLix.ViewModels.Vendor;
-using NorraLix.Models.Response.Filter;
-using NorraLix.Helpers.Database;
-using NorraLix.Extensions.Models.Filter;
-using NorraLix.Services.Api;
-using NorraLix.Services.Api.Response;
 
 namespace NorraLix.Views.Vendor
 {

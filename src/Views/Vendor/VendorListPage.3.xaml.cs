@@ -4,9 +4,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorraLix.ViewModels;
-using NorraLix.Templates.ListTemp;
 using NorraLix.ViewModels.Vendor;
-using NorraLix.Controls;
 
 namespace NorraLix.Views.Vendor
 {

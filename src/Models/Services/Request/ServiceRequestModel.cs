@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using NorraLix.Models.Services.Response;
 
 namespace NorraLix.Models.Services.Request
 {

@@ -1,6 +1,3 @@
-using NorraLix.Models.BO.Common;
-using NorraLix.Models.BO.Products;
-using NorraLix.Utilities;
 using NorraLix.ViewModels.BO.Products;
 using FFImageLoading.Forms;
 using Sharpnado.Shades;

@@ -1,19 +1,12 @@
-using NorraLix.Resources;
-using NorraLix.Service;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.TabView;
 using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NorraLix.Views.BO.InformationPopup;
-using NorraLix.Views.Dashboard;
-using NorraLix.Views.BO.ServiceReceiveMultiple;
 using NorraLix.Views.BO.ServiceProposal;
 using NorraLix.ViewModels.ServiceRequest;
 using Acr.UserDialogs;
-using NorraLix.Views.BO.ProductSeviceFilter;
-using NorraLix.Views.BO.UserFilter;
 
 namespace NorraLix.Views.BO.ServiceProposal
 {

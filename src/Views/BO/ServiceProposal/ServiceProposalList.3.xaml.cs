@@ -1,12 +1,4 @@
 using System;
-using NorraLix.Core;
-using NorraLix.Core.Api;
-using NorraLix.Core.Helper;
-using NorraLix.Core.Models.BaseList;
-using NorraLix.Enums;
-using NorraLix.Models.Firm;
-using NorraLix.Models.ServiceRequest;
-using NorraLix.Resources;
 using NorraLix.ViewModels;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;

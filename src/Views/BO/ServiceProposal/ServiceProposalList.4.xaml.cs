@@ -1,10 +1,5 @@
 using NorraLix.Helpers;
-using NorraLix.Interfaces;
-using NorraLix.ViewModels.BO.Chat;
-using NorraLix.ViewModels.BO.Home;
-using NorraLix.ViewModels.BO.ServiceProposal;
 using NorraLix.ViewModels.BO.ServiceRequest;
-using NorraLix.Views.BO.Chat;
 using NorraLix.Views.BO.ServiceRequest;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

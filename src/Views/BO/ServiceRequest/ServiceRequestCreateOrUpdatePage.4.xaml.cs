@@ -1,4 +1,3 @@
-using NorraLix.Models.BO;
 using NorraLix.ViewModels.BO.ServiceRequest;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,10 +1,8 @@
 using Acr.UserDialogs;
-using NorraLix.Enums;
 using NorraLix.Helpers;
 using NorraLix.Models.Services;
 using NorraLix.ViewModels;
 using NorraLix.ViewModels.BO.ServiceRequest;
-using NorraLix.Views.BO.Client;
 using Syncfusion.ListView.XForms;
 using System;
 using Xamarin.Essentials;

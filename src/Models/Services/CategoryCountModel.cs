@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace NorraLix.Models.Services
+{
+    public class CategoryCountModel
+    {
+        [JsonProperty("count")]
+        public int Count { get; set; }
+    }
+}

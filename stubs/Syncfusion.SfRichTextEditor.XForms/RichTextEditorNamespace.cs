@@ -1,0 +1,9 @@
+// Stand-in for the Syncfusion.SfRichTextEditor.XForms assembly, written from the app's callers in src/:
+// Views/Product/ProductDetailPage.xaml.cs only imports the namespace and names no type from it.
+namespace Syncfusion.SfRichTextEditor.XForms
+{
+    /// <summary>Gives the imported namespace a type; nothing uses it.</summary>
+    public static class RichTextEditorNamespace
+    {
+    }
+}
