@@ -45,7 +45,7 @@ namespace NorraLix.Tests
             var customer = Send("POST", "/api/customers", null, new { customer = new { username = user, email = $"uye{user}@example.com", first_name = "Üye", last_name = n.ToString(), password = "Sifre123", active = true } });
             var id = (int)customer["customers"][0]["id"];
             if (vendor)
-                Send("POST", "/api/apply_vendor", Token(user, "Sifre123"), new { name = $"Firma {n}", phone = "5321112233", address = "Atatürk Cad. 1", description = "Tadilat işleri", city_id = 1, district_id = 1, category_id = 620 });
+                Send("POST", "/api/apply_vendor", Token(user, "Sifre123"), new { name = $"Firma {n}", phone = "5321112233", address = "Atatürk Cad. 1", description = "Tadilat işleri", city_id = 6, district_id = 601, category_id = 620 });
             return (user, "Sifre123", id);
         }
 
