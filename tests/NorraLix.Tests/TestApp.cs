@@ -25,7 +25,7 @@ namespace NorraLix.Tests
             var url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
             listener.Stop();
             var entry = System.Reflection.Assembly.Load("Api").EntryPoint;
-            new Thread(() => entry.Invoke(null, new object[] { new[] { "--urls", url } })) { IsBackground = true }.Start();
+            new Thread(() => entry.Invoke(null, new object[] { new[] { "--urls", url, "--Logging:LogLevel:Default=Warning" } })) { IsBackground = true }.Start();
             using (var client = new HttpClient())
                 for (var i = 0; ; i++)
                 {
