@@ -47,6 +47,7 @@ namespace NorraLix
                                   { IOSSettings.kOSSettingsKeyInAppLaunchURL, false }
                             })
                             .InFocusDisplaying(OSInFocusDisplayOption.Notification)
+                            .HandleNotificationOpened(HandleNotificationOpened)
                             .EndInit();
             OneSignal.Current.RegisterForPushNotifications();
 

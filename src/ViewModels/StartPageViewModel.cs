@@ -68,7 +68,7 @@ namespace NorraLix.ViewModels
         public async Task LoadCustomerInfo(string userName)
         {
             var serviceManager = new ServiceManager();
-            var result = await serviceManager.Get<CustomerResponseModel>(string.Format(Constraints.GetCustomerByUsername, userName));
+            var result = await serviceManager.Get<CustomerResponseModel>(Constraints.GetCustomerByUsername + "/" + userName);
             if (result != null)
             {
                 // An empty customers list gives a null customer, and the next lines then throw on

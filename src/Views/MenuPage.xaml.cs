@@ -13,7 +13,6 @@ namespace NorraLix.Views
     [DesignTimeVisible(false)]
     public partial class MenuPage : ContentPage
     {
-        List<HomeMenuItem> menuItems;
         MainPage RootPage => Application.Current.MainPage as MainPage;
         public MenuPage()
         {

@@ -83,6 +83,8 @@ namespace NorraLix.ViewModels.Home
             set { _selectedVendor = value; NotifyPropertyChanged(nameof(SelectedVendor)); }
         }
 
+        public bool IsRefreshing { get; set; }
+
         public HomePageViewModel()
         {
             // Both loads are async void and start together without being awaited; any exceptions

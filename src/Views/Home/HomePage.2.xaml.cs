@@ -20,7 +20,6 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json.Linq;
 using NorraLix.Views.Account;
 using Xamarin.Forms.Internals;
-using static NorraLix.Models.CategoryModel;
 using System.Threading.Tasks;
 using static NorraLix.Views.Home.HomePage;
 using Xam.Plugin.WebView.Abstractions.Delegates;
@@ -32,7 +31,6 @@ using Sharpnado.Shades;
 
 namespace NorraLix.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
         public class CarouselViewModel : INotifyPropertyChanged
@@ -197,9 +195,7 @@ namespace NorraLix.Views.Home
                 object boldFont;
                 if (this.Resources.TryGetValue("Roboto-Bold", out boldFont) || Application.Current.Resources.TryGetValue("Roboto-Bold", out boldFont))
                 {
-                    // The cast assumes the resource is a string; a resource of another type throws
-                    // here while the cell is created.
-                    categoryLabel.FontFamily = (string)boldFont;
+                    categoryLabel.FontFamily = (OnPlatform<string>)boldFont;
                 }
                 textLayout.Children.Add(categoryLabel);
 

@@ -18,6 +18,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Launcher = Xamarin.Essentials.Launcher;
 using Vibration = Xamarin.Essentials.Vibration;
+using ServiceRequestListPage = NorraLix.Views.ServiceRequest.ServiceRequestListPage;
 
 namespace NorraLix.Views.Home
 {
@@ -29,6 +30,8 @@ namespace NorraLix.Views.Home
         public HomePage()
         {
             InitializeComponent();
+            productList.ItemTemplate = CreateProductItemTemplate();
+            serviceRequestList.ItemTemplate = CreateServiceRequestTemplate();
 
             // This is null unless the XAML sets a HomePageViewModel as BindingContext before
             // InitializeComponent returns.

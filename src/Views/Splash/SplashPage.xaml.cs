@@ -10,7 +10,8 @@ namespace NorraLix.Views.Splash
         {
             InitializeComponent();
             // Runs over 1500 ms and is not awaited, so the constructor returns immediately.
-            logo.FadeTo(500, 1500);
+            logo.Opacity = 0;
+            logo.FadeTo(1, 1500);
         }
     }
 }
