@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Com.OneSignal;
+using Com.OneSignal.Abstractions;
+using NorraLix.Helpers;
+using NorraLix.ViewModels.Home;
+using NorraLix.Views.Account;
+using NorraLix.Views.BO.ServiceRequest;
+using NorraLix.Views.Common;
+using NorraLix.Views.Forms;
+using NorraLix.Views.Home;
+using NorraLix.Views.News;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace NorraLix.Tests
+{
+    public class StartHomeTests
+    {
+        static Page Top(Phone.Host host)
+        {
+            Page top = null;
+            host.Main.Invoke(() =>
+            {
+                var nav = Application.Current.MainPage.Navigation;
+                top = nav.ModalStack.LastOrDefault() ?? nav.NavigationStack.Last();
+            });
+            return top;
+        }
+
+        [Fact]
+        public void GuestStartReachesHomeWithPublishedProductsAndRequests()
+        {
+            var vendor = Backend.Member(vendor: true);
+            var token = Backend.Token(vendor.User, vendor.Password);
+            // The home page asks for a random page 1..4 of six products: 19 make every page hold one.
+            for (var i = 0; i < 19; i++)
+                Backend.Send("POST", "/api/products", token, new { product = new { name = $"Zeytinyağı {i}", category_id = 1071, price = 100, published = true } });
+            var requestId = (int)Backend.Send("POST", "/api/servicerequests", token, new { service_request = new { category_id = 620, subcategory_id = 621, customer_id = vendor.CustomerId, comment = "Salon boyanacak" } })["service_requests"][0]["id"];
+
+            var host = TestApp.Start();
+            var screen = host.Do("show");
+
+            Assert.Null(App.CurrentCustomer);
+            var home = Assert.IsType<HomePage>(Top(host));
+            var vm = (HomePageViewModel)home.BindingContext;
+            Assert.NotEmpty(vm.Products);
+            Assert.Contains("Kuru Gıda | " + vm.Products[0].name, screen);
+            Assert.Contains($"Tadilat | Boya Badana | #{requestId}", screen);
+            Assert.Contains("Üye Ol", screen);
+        }
+
+        [Fact]
+        public void StoredSessionIsRestoredAtStart()
+        {
+            var vendor = Backend.Member(vendor: true);
+
+            var host = TestApp.Start(vendor.User, vendor.Password);
+
+            Assert.IsType<HomePage>(Top(host));
+            Assert.Equal(vendor.CustomerId, App.CurrentCustomer.id);
+            Assert.Equal(App.CurrentCustomer.vendor_id, App.CurrentVendor.Id);
+            Assert.Equal(vendor.User, Settings.UserName);
+            Assert.DoesNotContain("Üye Ol", host.Do("show"));
+        }
+
+        [Fact]
+        public async Task OnStartRestoresTheCustomerSavedAtLogin()
+        {
+            var member = Backend.Member();
+            var host = TestApp.Start();
+            var app = (App)Application.Current;
+            Task load = null;
+            host.Main.Invoke(() => { Settings.UserName = member.User; load = app.LoadCustomerInfo(); });
+            await load;
+
+            host.Main.Invoke(() => { App.CurrentCustomer = null; app.SendStart(); });
+
+            Assert.Equal(member.CustomerId, App.CurrentCustomer.id);
+            Assert.Equal(member.User, App.CurrentCustomer.username);
+        }
+
+        [Fact]
+        public void NewsPushOpensTheNewsListOverHome()
+        {
+            var host = TestApp.Start();
+
+            host.Main.Invoke(() => OneSignal.Open(new OSNotificationOpenedResult
+            {
+                action = new OSNotificationAction(),
+                notification = new OSNotification { payload = new OSNotificationPayload { additionalData = new Dictionary<string, object> { ["page"] = "news" } } }
+            }));
+            host.Do("show");
+
+            IReadOnlyList<Page> stack = null;
+            host.Main.Invoke(() => stack = Application.Current.MainPage.Navigation.NavigationStack);
+            Assert.IsType<HomePage>(stack[0]);
+            Assert.IsType<NewsListPage>(stack[1]);
+        }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CreateRequestSendsGuestToLoginMemberToCompanyAndVendorToTheForm(bool? vendor)
+        {
+            Phone.Host host;
+            if (vendor == null) host = TestApp.Start();
+            else { var m = Backend.Member(vendor.Value); host = TestApp.Start(m.User, m.Password); }
+
+            host.Do("tap Talep Oluştur");
+
+            var top = Top(host);
+            if (vendor == null) Assert.IsType<LoginPage>(top);
+            else if (vendor == false) Assert.IsType<CompanyInformationPage>(top);
+            else Assert.IsType<ServiceRequestCreateOrUpdatePage>(top);
+        }
+
+        [Fact]
+        public void LostConnectionToastsAndNoInternetShowsItsPage()
+        {
+            var host = TestApp.Start();
+            try
+            {
+                host.Main.Invoke(() => Connectivity.SetNetworkAccess(NetworkAccess.None));
+                host.Do("show");
+                Assert.Contains("[toast] Lütfen bağlantınızı kontrol ediniz.", host.Events);
+
+                host.Main.Invoke(() => ((HomePageViewModel)((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).NoInternet());
+                host.Do("show");
+                Assert.IsType<NoInternetPage>(Application.Current.MainPage);
+            }
+            finally
+            {
+                host.Main.Invoke(() => Connectivity.SetNetworkAccess(NetworkAccess.Internet));
+            }
+        }
+    }
+}
