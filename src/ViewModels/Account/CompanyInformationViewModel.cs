@@ -72,6 +72,8 @@ namespace NorraLix.ViewModels.Account
             set { _selectedCityId = value; NotifyPropertyChanged("SelectedCityId"); }
         }
 
+        public int? CityId => VendorModel?.CityId;
+
         public VendorModel VendorModel
         {
             get
@@ -324,6 +326,7 @@ namespace NorraLix.ViewModels.Account
                     // The id returned here is stored so the next save updates the record instead
                     // of creating another.
                     App.CurrentCustomer.vendor_id = __result.Vendors.FirstOrDefault().Id;
+                    App.CurrentVendor = __result.Vendors.FirstOrDefault();
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     Acr.UserDialogs.UserDialogs.Instance.Alert("Bilgileriniz Kaydedildi.");

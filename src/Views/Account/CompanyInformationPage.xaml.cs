@@ -31,7 +31,7 @@ namespace NorraLix.Views.Account
             {
                 _currentViewModel.VendorModel.CityId = args.Id;
                 _currentViewModel.VendorModel.CityName = args.Name;
-                _currentViewModel.VendorModel.DistrictId = 0;
+                _currentViewModel.VendorModel.DistrictId = null;
                 _currentViewModel.VendorModel.DistrictName = null;
                 _currentViewModel.SelectedDistrict = null;
                 _currentViewModel.DistrictName = "Seçiniz";
@@ -99,9 +99,7 @@ namespace NorraLix.Views.Account
         {
             var s = (StackLayout)sender;
             s.IsEnabled = false;
-            // CityId is nullable; a null id is not equal to 0, so only an explicit 0 stops the
-            // push here. A null id reaches the district page as 0 through GetValueOrDefault.
-            if(_currentViewModel.VendorModel.CityId==0)
+            if(_currentViewModel.VendorModel.CityId.GetValueOrDefault()==0)
             {
                 UserDialogs.Instance.Toast("Lütfen il seçiniz");
                 s.IsEnabled = true;
