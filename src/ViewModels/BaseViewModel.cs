@@ -49,8 +49,8 @@ namespace NorraLix.ViewModels
                     Title = "Bilgilendirme"
                 }))
                 {
-                    // Opened modally over whatever MainPage is current.
-                    await Application.Current.MainPage.Navigation.PushModalAsync(new CompanyInformationPage());
+                    // Pushed on the main stack, where its city, district and category pages open too.
+                    await Application.Current.MainPage.Navigation.PushAsync(new CompanyInformationPage());
                 } 
         }
         }

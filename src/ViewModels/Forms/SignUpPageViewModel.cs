@@ -184,7 +184,7 @@ namespace NorraLix.ViewModels.Forms
 
             ServiceManager manager = new ServiceManager();
             var client = manager.GetClient();
-            var usernameAvailability = await client.GetAsync(Constraints.BaseUrl + "/" +
+            var usernameAvailability = await client.GetAsync(Constraints.BaseUrl +
                                                      Constraints.CheckUsernameAvailability + "?username=" + Uri.EscapeDataString(UserName));
             // The availability endpoints return 200 when the value is already taken, so OK means
             // the number or email is in use. Any other status, including server errors, lets
@@ -194,7 +194,7 @@ namespace NorraLix.ViewModels.Forms
                 UserDialogs.Instance.Alert("Bu telefon numarası sisteme kayıtlıdır.");
                 return;
             }
-            var emailAvailability = await client.GetAsync(Constraints.BaseUrl + "/" +
+            var emailAvailability = await client.GetAsync(Constraints.BaseUrl +
                                                           Constraints.CheckEmailAvailability + "?email=" + Uri.EscapeDataString(Email));
 
 
