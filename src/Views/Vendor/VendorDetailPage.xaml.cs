@@ -24,6 +24,7 @@ namespace NorraLix.Views.Vendor
             // The view model is the BindingContext created by the XAML, so this line must run
             // after InitializeComponent.
             _currentViewModel = BindingContext as VendorDetailPageViewModel;
+            carousel.ItemTemplate = CreateCarouselItemTemplate();
             _currentViewModel.LoadVendorDetail(vendorId);
         }
 
@@ -70,14 +71,14 @@ namespace NorraLix.Views.Vendor
                 phone.MakePhoneCall(FormatToPhoneNumber(_currentViewModel.VendorModel.Phone), null);
         }
 
-        async void ToWhatsapp()
+        async void ToWhatsapp(System.Object sender, System.EventArgs e)
         {
             if (string.IsNullOrEmpty(_currentViewModel.VendorModel.Phone))
             {
                 UserDialogs.Instance.Toast("Telefon numarası tanımlanmamıştır.");
                 return;
             }
-            Device.OpenUri(new Uri($"whatsapp://send?phone={ FormatToPhoneNumber(_currentViewModel.VendorModel.Phone)}"));
+            Device.OpenUri(new Uri($"whatsapp://send?phone={ Regex.Replace(FormatToPhoneNumber(_currentViewModel.VendorModel.Phone), "[^\\d]", "")}"));
 
          
         }
@@ -99,7 +100,7 @@ namespace NorraLix.Views.Vendor
             {
                 NavigationMode = NavigationMode.Driving
             };
-            await Map.OpenAsync(new Xamarin.Essentials.Location(approximateLocation.Latitude, approximateLocation.Longitude), options);
+            await Xamarin.Essentials.Map.OpenAsync(new Xamarin.Essentials.Location(approximateLocation.Latitude, approximateLocation.Longitude), options);
 
         
         }

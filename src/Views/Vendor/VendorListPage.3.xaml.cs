@@ -8,42 +8,8 @@ using NorraLix.ViewModels.Vendor;
 
 namespace NorraLix.Views.Vendor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VendorListPage : ContentPage
     {
-        /// <summary>
-        /// Read on each access, so a BindingContext that is missing or of another type makes this
-        /// null and the lifecycle calls below are skipped.
-        /// </summary>
-        private VendorListViewModel _vm => this.BindingContext as VendorListViewModel;
-        public VendorListPage()
-        {
-            InitializeComponent();
-        }
-        protected override void OnAppearing()
-        {
-            try
-            {
-                // The base call runs first so the platform's appearing work finishes before the
-                // view model reacts; the catch swallows any exception from either call, so a
-                // failure there never reaches the caller and leaves no trace.
-                base.OnAppearing();
-                _vm?.OnAppearing();
-            }
-            catch { }
-        }
-
-        protected override void OnDisappearing()
-        {
-            try
-            {
-                // Same ordering and silent catch as OnAppearing; a throw from the base call also
-                // skips the view model's OnDisappearing.
-                base.OnDisappearing();
-                _vm?.OnDisappearing();
-            }
-            catch { }
-        }
         /// <summary>
         /// Builds the view for one vendor card. The returned tree is bound, so its BindingContext
         /// must be a vendor object exposing Name, CategoryName, CityName and DistrictName; a
@@ -63,10 +29,10 @@ namespace NorraLix.Views.Vendor
             // Color takes channels from 0 to 1, so these doubles are fractions of 255 rather than
             // byte values. The name is capped at two lines so long names cannot push the card past
             // its fixed height.
-            var nameLabel = new Label{VerticalOptions=LayoutOptions.Start,VerticalTextAlignment=TextAlignment.Center,  Style = (Style)App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string) App.Current.Resources["Roboto-Medium"], MaxLines = 2, FontAttributes = FontAttributes.Bold, TextColor=new Color(0.1764705926179886, 0.48235294222831726, 0.6784313917160034, 1),HorizontalOptions=LayoutOptions.FillAndExpand};
+            var nameLabel = new Label{VerticalOptions=LayoutOptions.Start,VerticalTextAlignment=TextAlignment.Center,  Style = (Style)App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string)(OnPlatform<string>) App.Current.Resources["Roboto-Medium"], MaxLines = 2, FontAttributes = FontAttributes.Bold, TextColor=new Color(0.1764705926179886, 0.48235294222831726, 0.6784313917160034, 1),HorizontalOptions=LayoutOptions.FillAndExpand};
             nameLabel.SetBinding(Label.TextProperty, new Binding("Name"));
 
-            var categoryLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1), VerticalTextAlignment=TextAlignment.Center, Style = (Style) App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string) App.Current.Resources["Roboto-Medium"]};
+            var categoryLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1), VerticalTextAlignment=TextAlignment.Center, Style = (Style) App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string)(OnPlatform<string>) App.Current.Resources["Roboto-Medium"]};
             categoryLabel.SetBinding(Label.TextProperty, new Binding("CategoryName"));
 
             var cityLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1)};
@@ -147,7 +113,7 @@ namespace NorraLix.Views.Vendor
                            Text="\uF2BD",
                            FontSize=40,
                            Margin=new Thickness(0),
-                           FontFamily = (string) App.Current.Resources["FontAwesomeSolid"],
+                           FontFamily = (string)(OnPlatform<string>) App.Current.Resources["FontAwesomeSolid"],
                            TextColor=new Color(0.2705882489681244, 0.3529411852359772, 0.4901960790157318, 1),
                            HorizontalOptions=LayoutOptions.CenterAndExpand,
                            FontAttributes = FontAttributes.None,
@@ -166,7 +132,7 @@ namespace NorraLix.Views.Vendor
                         Text="\uF054",
                         HorizontalTextAlignment = TextAlignment.Center,
                            FontSize = 15,
-                           FontFamily = (string) App.Current.Resources["FontAwesomeSolid"],
+                           FontFamily = (string)(OnPlatform<string>) App.Current.Resources["FontAwesomeSolid"],
                            TextColor=new Color(0.2705882489681244, 0.3529411852359772, 0.4901960790157318, 1),
                            HorizontalOptions=LayoutOptions.EndAndExpand,
                         FontAttributes = FontAttributes.None,

@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NorraLix.Models;
 using Syncfusion.SfNavigationDrawer.XForms;
+using Syncfusion.SfPullToRefresh.XForms;
 
 namespace NorraLix.Views.Vendor
 {
@@ -63,6 +64,7 @@ namespace NorraLix.Views.Vendor
         {
             InitializeComponent();
             _currentViewModel = this.BindingContext as VendorListPageViewModel;
+            pullToRefresh.SetBinding(SfPullToRefresh.IsRefreshingProperty, "IsBusy");
             _categoryManager = new CategoryManager();
             _cityManager = new CityManager();
             _districtManager = new DistrictManager();
