@@ -24,6 +24,13 @@ namespace NorraLix.Helpers
             Settings.FavoriteProducts = JsonConvert.SerializeObject(model);
         }
 
+        public static void RemoveFavorite(int id)
+        {
+            var model = (FavoriteProductList)JsonConvert.DeserializeObject(Settings.FavoriteProducts, typeof(FavoriteProductList));
+            model.Products.RemoveAll(x => x.id == id);
+            Settings.FavoriteProducts = JsonConvert.SerializeObject(model);
+        }
+
         public static bool IsHasProduct(int id)
         {
             var model = (FavoriteProductList)JsonConvert.DeserializeObject(Settings.FavoriteProducts, typeof(FavoriteProductList));

@@ -38,8 +38,7 @@ namespace NorraLix.ViewModels.Products
             set { _selectedVendor = value; NotifyPropertyChanged(nameof(SelectedVendor)); }
         }
         /// <summary>
-        /// Last page requested by LoadMoreItems; FilteredProducts always asks for page 1 and does
-        /// not reset this, so after a new filter the next load-more continues from the old count.
+        /// Last page requested by LoadMoreItems; FilteredProducts starts again from page 1.
         /// </summary>
         private int pageNo = 1;
 
@@ -78,6 +77,7 @@ namespace NorraLix.ViewModels.Products
             IsBusy = true;
             UserDialogs.Instance.ShowLoading();
             ServiceManager manager = new ServiceManager();
+            pageNo = 1;
 
             var subUrl = Constraints.Products;
             // Category id 1063 adds no categoryId parameter, so choosing it lists products from

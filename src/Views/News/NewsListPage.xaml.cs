@@ -38,6 +38,7 @@ namespace NorraLix.Views.News
         private async void pullToRefresh_Refreshed(object sender, EventArgs e)
         {
             await _currentViewModel.LoadNews();
+            pullToRefresh.IsRefreshing = false;
            
         }
 

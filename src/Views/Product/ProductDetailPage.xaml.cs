@@ -45,14 +45,14 @@ namespace NorraLix.Views.Product
             // the state the product had before the change.
             bool isFavorite = FavoriteProductHelper.IsHasProduct(_currentViewModel.ProductModel.id);
 
-            FavoriteProductHelper.AddFavorite(_currentViewModel.ProductModel);
-
             if (isFavorite)
             {
+                FavoriteProductHelper.RemoveFavorite(_currentViewModel.ProductModel.id);
                 UserDialogs.Instance.Alert("Ürün favorilerden çıkartıldı");
             }
             else
             {
+                FavoriteProductHelper.AddFavorite(_currentViewModel.ProductModel);
                 UserDialogs.Instance.Alert("Ürün favorilere eklendi");
             }
         }

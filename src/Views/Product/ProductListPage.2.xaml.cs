@@ -13,38 +13,26 @@ using Xamarin.Forms.Xaml;
 
 namespace NorraLix.Views.Product
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductListPage : ContentPage
     {
         #region Fields
 
-        /// <summary>
-        /// Static, so each new page instance overwrites the fields; anything reading them reaches
-        /// only the most recently built page.
-        /// </summary>
-        public static SfNavigationDrawer navigationDrawer;
-        public static Label backButton;
-        public static SfListView listView;
-
-        #endregion
-
-        #region Constructors
-
-        public ProductListPage()
-        {
-            InitializeComponent();
-        }
+        public SfNavigationDrawer navigationDrawer;
+        public Label backButton;
+        public SfListView listView;
 
         #endregion
 
         #region Layout
 
         /// <summary>
-        /// Throws if the key is missing from application resources or holds another type.
+        /// Throws if the key is missing from application resources or holds another type; a value
+        /// set per platform (OnPlatform) gives this platform's value.
         /// </summary>
         private static T Resource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            var value = Application.Current.Resources[key];
+            return value is OnPlatform<T> onPlatform ? onPlatform : (T)value;
         }
 
         /// <summary>
@@ -131,9 +119,9 @@ namespace NorraLix.Views.Product
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            headerLayout.Children.Add(backStack);
-            headerLayout.Children.Add(logoStack);
-            headerLayout.Children.Add(filterStack);
+            ((ICollection<View>)headerLayout.Children).Add(backStack);
+            ((ICollection<View>)headerLayout.Children).Add(logoStack);
+            ((ICollection<View>)headerLayout.Children).Add(filterStack);
 
             var header = new SfBorder
             {
@@ -154,13 +142,12 @@ namespace NorraLix.Views.Product
                 SelectionBackgroundColor = Color.Transparent,
                 AutoFitMode = AutoFitMode.Height
             };
-            listView.SetValue(SfListView.ListViewCachingStrategyProperty, ListViewCachingStrategy.RecycleTemplate);
             listView.SetBinding(SfListView.ItemsSourceProperty, new Binding("Products"));
             listView.SetBinding(SfListView.LoadMoreCommandProperty, new Binding("LoadMoreItemsCommand"));
             listView.SetBinding(SfListView.IsBusyProperty, new Binding("IsBusy"));
             listView.LoadMoreOption = LoadMoreOption.AutoOnScroll;
             listView.SetBinding(SfListView.LoadMoreCommandParameterProperty, new Binding(".", source: listView));
-            listView.ItemTemplate = new DataTemplate(new ProductItemTemplate { root = this }.LoadDataTemplate);
+            listView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             listView.LayoutManager = new GridLayout { SpanCount = 2 };
 
             // New product banner

@@ -11,47 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace NorraLix.Views.Product
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ProductListPage : ContentPage
 	{
-		public ProductListPage()
-		{
-            // The binding context is set before InitializeComponent so the XAML bindings resolve
-            // against the page model when the page is first built.
-            var context = new ProductListPageModel();
-            this.BindingContext = context;
-            InitializeComponent();
-        }
-
-        protected async override void OnAppearing()
-		{
-            var context = (ProductListPageModel)this.BindingContext;
-            // The product list is awaited before base.OnAppearing and is reloaded every time the
-            // page appears.
-            await context.SetUpPageAsync();
-            base.OnAppearing();
-        }
-
-        private void ListViewItemGesture(object sender, EventArgs e)
-        {
-            var context = (ProductListPageModel)this.BindingContext;
-
-            // The first tap on a card selects it. A second tap on the already selected card opens
-            // its detail page.
-            if (!((TemplatedView)sender).BindingContext.Equals(context.selectedProduct))
-            {
-                context.selectedProduct = (Models.Product)((TemplatedView)sender).BindingContext;
-                context.ChangeSelecteProduct();
-            }
-            else
-            {
-                // The selection is cleared with an empty product before navigating, so the next
-                // tap on any card selects it again instead of opening it.
-                context.selectedProduct = new Models.Product();
-                context.NavigateToProductDetailPage();
-            }
-        }
-
         /// <summary>
         /// Page resources are checked before application resources. Returns null when neither has
         /// the key, so callers get a null font or style.
@@ -132,7 +93,7 @@ namespace NorraLix.Views.Product
             {
                 VerticalOptions = LayoutOptions.Start,
                 TextColor = Color.FromHex("#575757"),
-                FontFamily = (string)FindResource("Roboto-Bold"),
+                FontFamily = Resource<string>("Roboto-Bold"),
                 FontSize = 11,
                 LineBreakMode = LineBreakMode.TailTruncation
             };

@@ -25,10 +25,6 @@ namespace NorraLix.Views.Product
 
             _currentViewModel = BindingContext as ProductListPageViewModel;
 
-            // Subscriptions are registered from a background task, so a "Category" or "Vendor"
-            // message sent before this task runs is not received.
-            System.Threading.Tasks.Task.Run(async () =>
-            {
                 MessagingCenter.Subscribe<Category>(this, "Category", sender =>
                 {
                     _currentViewModel.SelectedCategory = sender;
@@ -50,7 +46,6 @@ namespace NorraLix.Views.Product
                     }
                     _currentViewModel.FilteredProducts();
                 });
-            });
         }
 
         private async void ListViewItemGesture(object sender, EventArgs e)
@@ -102,10 +97,9 @@ namespace NorraLix.Views.Product
 
         private void FilteredFavoriteProducts(object sender, EventArgs e)
         {
-            // Favourites are kept as JSON in settings. When nothing deserializes, model?.Products
-            // passes null to the collection constructor.
-            var model = JsonConvert.DeserializeObject<FavoriteProductList>(Settings.FavoriteProducts);
-            _currentViewModel.Products = new System.Collections.ObjectModel.ObservableCollection<ProductModel>(model?.Products);
+            // Favourites are kept as JSON in settings; with none saved the list is empty.
+            var model = JsonConvert.DeserializeObject<FavoriteProductList>(Settings.FavoriteProducts) ?? new FavoriteProductList();
+            _currentViewModel.Products = new System.Collections.ObjectModel.ObservableCollection<ProductModel>(model.Products);
         }
 
         private async void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e)
