@@ -45,7 +45,9 @@ namespace NorraLix.Views.Forms
 
         private void Clicked_Login(object sender, EventArgs e)
         {
-            (Application.Current).MainPage = new NavigationPage(new LoginPage());
+            // As LoginPage's "Kayıt Ol": the login page takes this modal's place, so its close button has a modal to close.
+            Application.Current.MainPage.Navigation.PopModalAsync();
+            Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
         }
 
         private async void ToHomePage(object sender, EventArgs e)
