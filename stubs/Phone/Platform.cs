@@ -49,6 +49,7 @@ namespace Phone
 
         public void Post(Action work)
         {
+            Interlocked.Exchange(ref HttpWatch.Unread, 0);
             Interlocked.Increment(ref busy);
             lastWork = Environment.TickCount64;
             queue.Add(work);
@@ -72,7 +73,8 @@ namespace Phone
         }
 
         public bool Quiet => busy == 0 && HttpWatch.InFlight == 0 && !Animating
-                             && Environment.TickCount64 - lastWork >= SettleMs;
+                             && Environment.TickCount64 - lastWork >= SettleMs
+                             && (HttpWatch.Unread == 0 || Environment.TickCount64 - HttpWatch.AnsweredAt >= 2000);
 
         public void WaitQuiet()
         {
@@ -80,10 +82,13 @@ namespace Phone
         }
     }
 
-    /// <summary>Counts HTTP requests in flight (from the runtime's own HTTP diagnostics), so the screen waits for answers.</summary>
+    /// <summary>Counts HTTP requests in flight (from the runtime's own HTTP diagnostics), so the screen waits for answers.
+    /// An answer counts as read once work reaches the main thread after it (or 2 s have passed): its headers arrive
+    /// before the app has read its body.</summary>
     class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
     {
-        public static int InFlight;
+        public static int InFlight, Unread;
+        public static long AnsweredAt;
         static IDisposable installed;
         public static void Install() => installed = installed ?? DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
         public void OnNext(DiagnosticListener listener)
@@ -93,7 +98,12 @@ namespace Phone
         public void OnNext(KeyValuePair<string, object> e)
         {
             if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref InFlight);
-            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref InFlight);
+            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+            {
+                AnsweredAt = Environment.TickCount64;
+                Interlocked.Exchange(ref Unread, 1);
+                Interlocked.Decrement(ref InFlight);
+            }
         }
         public void OnCompleted() { }
         public void OnError(Exception error) { }
