@@ -72,7 +72,7 @@ namespace NorraLix.BL.ServiceProposal
         {
             var _serviceManager = new ServiceManager();
             var client = _serviceManager.GetClient();
-            var response = await client.DeleteAsync(string.Format("{0}/{1}/{2}", Constraints.BaseUrl, Constraints.DeleteServiceProposal, id));
+            var response = await client.DeleteAsync(string.Format("{0}{1}/{2}", Constraints.BaseUrl, Constraints.DeleteServiceProposal, id));
 
             if (response.StatusCode == HttpStatusCode.OK)
             {

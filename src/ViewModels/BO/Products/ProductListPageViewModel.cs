@@ -34,6 +34,7 @@ namespace NorraLix.ViewModels.BO.Products
             ServiceManager serviceManager = new ServiceManager();
              
             IsBusy = true;
+            pageNo = 1;
             // The first request sends no page parameter; later pages start counting from 2 in
             // LoadMoreItems.
             ProductResponseModel __result = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}");

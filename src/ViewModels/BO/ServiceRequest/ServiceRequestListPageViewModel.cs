@@ -53,9 +53,7 @@ namespace NorraLix.ViewModels.BO.ServiceRequest
                 return;
             }
 
-            // An empty result keeps the previous list, so a vendor whose last request was deleted
-            // still sees old entries until the page is rebuilt.
-            if (serviceRequestItem.ServiceRequests.Any())
+            if (serviceRequestItem.ServiceRequests != null)
             {
                 // Sorted by CreatedDate descending; since saves reset CreatedDate, an edited
                 // request moves to the top.

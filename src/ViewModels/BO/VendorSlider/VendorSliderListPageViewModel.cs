@@ -86,13 +86,8 @@ namespace NorraLix.ViewModels.BO.VendorSlider
             {
                 return;
             }
-            // An empty result does not clear the list or reset HasSlider, so after the last
-            // picture is deleted the previous items stay visible.
-            if (response.Count>0)
-            {
-                HasSlider = true;
-                VendorSliderList = new ObservableCollection<VendorPictureMappingModel>(response);
-            }
+            HasSlider = response.Count>0;
+            VendorSliderList = new ObservableCollection<VendorPictureMappingModel>(response);
         }
 
         // Vendor Pictures İçin CRUD Fonksiyonelliği Oluşturuldu. Model Resim Yükleme İşlemi Yapıldı.

@@ -16,63 +16,8 @@ using Syncfusion.XForms.Border;
 
 namespace NorraLix.Views.BO.Products
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CreateProductPage : ContentPage
 	{
-        /// <summary>
-        /// Partner page for creating or editing a product; a PENDING partner gets no navigation bar
-        /// and no back button.
-        /// </summary>
-        public CreateProductPage()
-        {
-            InitializeComponent();
-			FrameSearch.IsVisible = false;
-            if (MainPage.userConnected != null && MainPage.userConnected.state == "PENDING")
-            {
-                NavigationPage.SetHasNavigationBar(this, false);
-                NavigationPage.SetHasBackButton(this, false);
-            }
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-			(App.Current as App).viewModelbasket.ToggleBasketImage();
-
-            // Fills the form from MainPage.productToModify whenever a user is connected, so that
-            // product must be set before this page appears.
-            if (MainPage.userConnected != null)
-            {
-                List<Categories> list   = (this.BindingContext as CreateProductViewModel).Categories.ToList();
-                // FindIndex compares by reference here and returns -1 when no category matches,
-                // which leaves the picker with no selection.
-                int index               = list.FindIndex(m => m == MainPage.productToModify.Category);
-                (this.BindingContext as CreateProductViewModel).Categories = new ObservableCollection<Categories>(list);
-                this.Categories.SelectedIndex = index;
-                ProductNameEntry.Text   = MainPage.productToModify.ProductName;
-                productPriceEntry.Text  = MainPage.productToModify.Price.ToString();
-            }
-
-            // Unfocus keeps the picker from taking focus when the page appears or reappears.
-            picker.Unfocus();
-
-            // LockBar here and UnLockBar in OnDisappearing form a pair; the bar stays locked only
-            // while this page is shown.
-            if(this.BindingContext != null)
-            {
-                (BindingContext as CreateProductViewModel).LockBar();
-            }
-        }
-
-        protected override void OnDisappearing()
-        {
-            base.OnDisappearing();
-            if (this.BindingContext != null)
-            {
-                (BindingContext as CreateProductViewModel).UnLockBar();
-            }
-        }
-
         /// <summary>
         /// Builds the thumbnail for a picture not yet uploaded: the image above a small red round
         /// remove button.

@@ -31,6 +31,7 @@ namespace NorraLix.Views.BO.Products
             // Turkish culture makes the price box use a comma for decimals and a dot for
             // thousands, e.g. 1.234,50.
             numericTextBox.Culture = new CultureInfo("tr");
+            lstImages.ItemTemplate = CreateUploadedImageTemplate();
 
             // A productId of 0 means a new product; any other value loads the existing product
             // into the view model.

@@ -6,6 +6,7 @@ using NorraLix.Views.Vendor;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using ServiceRequestModel = NorraLix.Models.Services.ServiceRequestModel;
 
 namespace NorraLix.Views.BO.ServiceProposal
 {

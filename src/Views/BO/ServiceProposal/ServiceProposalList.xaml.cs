@@ -150,7 +150,8 @@ namespace NorraLix.Views.BO.ServiceProposal
             var stackLayout = (StackLayout)sender;
             stackLayout.IsEnabled = false;
             var detail = (ServiceProposalModel)((TapGestureRecognizer)stackLayout.GestureRecognizers[0]).CommandParameter;
-            await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequest.ServiceRequestDetailPage(detail.ServiceRequest));
+            await Application.Current.MainPage.Navigation.PushAsync(new Views.ServiceRequest.ServiceRequestDetailPage(detail.ServiceRequest));
+            stackLayout.IsEnabled = true;
         }
 
         private async void DeleteProposal(ServiceProposalModel serviceProposal)
@@ -165,7 +166,7 @@ namespace NorraLix.Views.BO.ServiceProposal
             }
             else
             {
-                UserDialogs.Instance.Toast("Teklifiniz kaldırılamdı..");
+                UserDialogs.Instance.Toast("Teklifiniz kaldırılamadı.");
             }
         }
 

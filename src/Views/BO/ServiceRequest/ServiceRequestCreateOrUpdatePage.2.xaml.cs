@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NorraLix.Views.BO.ServiceRequest
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestCreateOrUpdatePage : ContentPage
     {
         /// <summary>
@@ -21,11 +20,6 @@ namespace NorraLix.Views.BO.ServiceRequest
         private Label chooseCategory;
         private Editor txtDescription;
         private SfListView lstImages;
-
-        public ServiceRequestCreateOrUpdatePage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -219,41 +213,39 @@ namespace NorraLix.Views.BO.ServiceRequest
                 Children = { formStack }
             };
 
-            var imagesTemplate = new ImagesItemTemplate { root = this };
-            var imagesList = new SfListView
+            lstImages = new SfListView
             {
                 HeightRequest = 130,
                 VerticalOptions = LayoutOptions.Start,
                 AutoFitMode = AutoFitMode.Height,
                 SelectionBackgroundColor = Color.Transparent,
-                ItemTemplate = new DataTemplate(imagesTemplate.LoadDataTemplate),
+                ItemTemplate = new DataTemplate(CreateUploadedPictureItem),
                 LayoutManager = new GridLayout { SpanCount = 5 }
             };
-            Grid.SetRow(imagesList, 3);
-            imagesList.SetValue(Layout.PaddingProperty, new Thickness(10, 0));
-            imagesList.SetBinding(SfListView.ItemsSourceProperty, "ServiceRequestModel.Images");
+            Grid.SetRow(lstImages, 3);
+            lstImages.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10, 0));
+            lstImages.SetBinding(SfListView.ItemsSourceProperty, "ServiceRequestModel.Images");
 
             var imagesStack = new StackLayout
             {
-                Children = { imagesList }
+                Children = { lstImages }
             };
 
-            var resourcesTemplate = new ResourcesItemTemplate { root = this };
-            lstImages = new SfListView
+            var resourcesList = new SfListView
             {
                 HeightRequest = 120,
                 VerticalOptions = LayoutOptions.Start,
                 AutoFitMode = AutoFitMode.Height,
                 SelectionBackgroundColor = Color.Transparent,
-                ItemTemplate = new DataTemplate(resourcesTemplate.LoadDataTemplate),
+                ItemTemplate = CreateNotUploadedPictureTemplate(),
                 LayoutManager = new GridLayout { SpanCount = 5 }
             };
-            Grid.SetRow(lstImages, 3);
-            lstImages.SetBinding(SfListView.ItemsSourceProperty, new Binding("Resources", BindingMode.TwoWay));
+            Grid.SetRow(resourcesList, 3);
+            resourcesList.SetBinding(SfListView.ItemsSourceProperty, new Binding("Resources", BindingMode.TwoWay));
 
             var resourcesStack = new StackLayout
             {
-                Children = { lstImages }
+                Children = { resourcesList }
             };
 
             var addPhotoIcon = new Label
@@ -364,45 +356,6 @@ namespace NorraLix.Views.BO.ServiceRequest
             if (value is OnPlatform<T> platformValue)
                 return platformValue;
             return (T)value;
-        }
-
-        private async void CategorySelect(object sender, EventArgs e)
-        {
-            await Navigation.PushAsync(new ChooseCategoryPage());
-        }
-
-        private void OptionMedia(object sender, EventArgs e)
-        {
-            ImageActionSheet.IsVisible = !ImageActionSheet.IsVisible;
-        }
-
-        private void RemoveServiceRequest(object sender, EventArgs e)
-        {
-            ServiceRequestCreateOrUpdatePageViewModel.Remove();
-        }
-
-        /// <summary>
-        /// Checks run in order and the first failing one shows its message and returns, so each tap
-        /// shows at most one error and the popup is popped only when all pass.
-        /// </summary>
-        private async void SaveRequest(object sender, EventArgs e)
-        {
-            if(string.IsNullOrEmpty(chooseCategory.Text))
-            {
-                await Helper.Helper.Error("Kategori Seçmelisiniz!");
-                return;
-            }
-            if (string.IsNullOrEmpty(txtDescription.Text))
-            {
-                await Helper.Helper.Error("Açıklama boş olamaz!");
-                return;
-            }
-            if (lstImages.ItemsSource==null)
-            {
-                await Helper.Helper.Error("Lütfen En Az 1 Fotoğraf Ekleyiniz!");
-                return;
-            }
-            await Navigation.PopPopupAsync();
         }
     }
 }

@@ -19,48 +19,8 @@ using Syncfusion.XForms.Border;
 
 namespace NorraLix.Views.BO.ServiceRequest
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestCreateOrUpdatePage : ContentPage
     {
-        /// <summary>
-        /// Builds the page from an existing request model, or an empty one for a new request. Any
-        /// failure during setup only hides the app-wide loader, so the page still opens with
-        /// whatever was set before the exception.
-        /// </summary>
-        public ServiceRequestCreateOrUpdatePage(ServiceRequestViewModelModal model, PickerPageModel pageModel)
-        {
-            try
-            {
-                InitializeComponent();
-                this.BindingContext = new ClassifiedCreateOrUpdateViewModel(model, pageModel);
-
-                // long.Parse throws on a null or non-numeric category id, which lands in the catch
-                // and leaves the category text unset. An id with no matching category yields null,
-                // so the prompt is shown instead.
-                var selectedItem = pageModel.serviceRequest.ServiceRequestCategories
-                    .Where(x => x.ServiceRequestCategoryId == long.Parse(model.ServicereqCategoryId)).FirstOrDefault()
-                    ?.Name;
-                chooseCategory.Text = string.IsNullOrWhiteSpace(selectedItem)
-                    ? AppResources.Please_select_one_category
-                    : selectedItem;
-
-                // A blank description shows the prompt text in the field itself rather than an
-                // empty box.
-                txtDescription.Text = string.IsNullOrWhiteSpace(model.Description)
-                    ? AppResources.Please_fill_service_details
-                    : model.Description;
-
-                // The template builds each thumbnail cell in code, so a new picture, remove button
-                // and tap handler are created for every item.
-                lstImages.ItemTemplate = new DataTemplate(CreateUploadedPictureItem);
-                lstImages.ItemTapped += ImageTapped;
-            }
-            catch (Exception ex)
-            {
-                App.Instance.Hideloader();
-            }
-        }
-
         /// <summary>
         /// One thumbnail cell: a 75 by 75 image bound to the item's "Src", with a small round red
         /// remove button stacked below it.
@@ -146,17 +106,6 @@ namespace NorraLix.Views.BO.ServiceRequest
             container.Children.Add(pictureStack);
 
             return container;
-        }
-
-        private void RemoveUploadedPicture(object sender, EventArgs e)
-        {
-            if (e != null)
-            {
-                // The sender is the tap recognizer, whose binding context is the tapped picture
-                // item.
-                var selectedvalue = ((BindableObject)sender).BindingContext;
-                PriceUpdatePictureUpladedModel uploadedPicture = new PriceUpdatePictureUpladedModel();
-            }
         }
     }
 }

@@ -13,7 +13,6 @@ using Syncfusion.XForms.Border;
 
 namespace NorraLix.Views.BO.ServiceRequest
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestCreateOrUpdatePage : ContentPage
     {
         private DataTemplate CreateNotUploadedPictureTemplate()
