@@ -182,6 +182,17 @@ namespace NorraLix.ViewModels.ServiceRequest
 
         }
         ObservableCollection<Models.Services.Category> _categories;
+        Models.Services.Category _selectedCategory;
+
+        public Models.Services.Category SelectedCategory
+        {
+            get { return _selectedCategory; }
+            set
+            {
+                _selectedCategory = value;
+                NotifyPropertyChanged();
+            }
+        }
 
         public ObservableCollection<Models.Services.Category> Categories
         {

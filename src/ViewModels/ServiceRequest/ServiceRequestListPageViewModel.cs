@@ -18,6 +18,7 @@ namespace NorraLix.ViewModels.ServiceRequest
         private bool _isRefreshing;
         private Category _selectedCategory;
         private VendorModel _selectedVendor;
+        private string _requestedUrl;
 
         public ObservableCollection<ServiceRequestModel> ServiceRequestList
         {
@@ -87,7 +88,12 @@ namespace NorraLix.ViewModels.ServiceRequest
             url += url.Contains("?") ? "&published=true" : "?published=true";
 
             IsBusy = false;
+            _requestedUrl = url;
             var response = await serviceManager.Get<ServiceRequestResponseModel>(url);
+            // A filter asked for while this one loaded (the page's own load on open, then the
+            // opener's "Category"/"Vendor" message) wins: this answer is dropped.
+            if (url != _requestedUrl)
+                return;
 
             if (response == null)
             {

@@ -17,6 +17,7 @@ namespace NorraLix.Views.ServiceRequest
 			// The view model is created by the XAML BindingContext element, so this cast only
 			// finds it after InitializeComponent has run.
 			_currentViewModel = base.BindingContext as CreateServiceRequestPageViewModel;
+			_currentViewModel.LoadCategories();
 		}
 
 		void BtnCreateServiceRequest(object sender, System.EventArgs e)

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace NorraLix.Views.ServiceRequest
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\ServiceRequest\\FilterCategoryPage.xaml")]
     public partial class FilterCategoryPage : ContentPage
     {
         /// <summary>

@@ -26,12 +26,12 @@ namespace NorraLix.Views.ServiceRequest
         private void Button_Clicked(object sender, EventArgs e)
         {
             // The page this popup was pushed over sits last in the navigation stack, so its view
-            // model holds the drafted request's photos.
+            // model (the wizard's or the product form's) holds the drafted photos.
             var page = Application.Current.MainPage.Navigation.NavigationStack.Last();
-            var vm = page.BindingContext as CreateServiceRequestStep3PageViewModel;
+            var vm = (ViewModels.BaseViewModel)page.BindingContext;
             // Removes by reference, so the same TicketImage instance passed in must still be in
             // Resources.
-            vm.Resources.Remove(_ticketImage);
+            ((vm as CreateServiceRequestStep3PageViewModel)?.Resources ?? ((ViewModels.BO.Products.CreateProductPageViewModel)vm).Resources).Remove(_ticketImage);
             // Raised by hand so bindings on Resources refresh after the removal.
             vm.NotifyPropertyChanged("Resources");
             Application.Current.MainPage.Navigation.PopModalAsync();

@@ -12,18 +12,18 @@ namespace NorraLix.Views.ServiceRequest
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestListPage : ContentPage
     {
+        SfNavigationDrawer navigationDrawer; Label backButton; SfListView listView; SfPullToRefresh pullToRefresh; StackLayout stkFilterCategory;
         /// <summary>
         /// Builds the whole page in code; the named fields are only assigned here, so event
         /// handlers must not run before this finishes. Drawer opens from the top.
         /// </summary>
         private void InitializeComponent()
         {
-            var fontAwesomeSolid = (string)Application.Current.Resources["FontAwesomeSolid"];
-            var robotoBold = (string)Application.Current.Resources["Roboto-Bold"];
-            var robotoMedium = (string)Application.Current.Resources["Roboto-Medium"];
+            var fontAwesomeSolid = (OnPlatform<string>)Application.Current.Resources["FontAwesomeSolid"];
+            var robotoBold = (OnPlatform<string>)Application.Current.Resources["Roboto-Bold"];
+            var robotoMedium = (OnPlatform<string>)Application.Current.Resources["Roboto-Medium"];
             var labelStyle = (Style)Application.Current.Resources["LabelStyle"];
             var headerColor = Color.FromHex("#455A7D");
             var accentColor = Color.FromHex("#B89788");
@@ -136,8 +136,7 @@ namespace NorraLix.Views.ServiceRequest
             listView.SetBinding(SfListView.IsBusyProperty, "IsBusy");
             listView.SetValue(Grid.RowSpacingProperty, 15d);
             listView.SetBinding(SfListView.ItemsSourceProperty, "ServiceRequestList");
-            var itemTemplate = new ServiceRequestItemTemplate { root = this };
-            listView.ItemTemplate = new DataTemplate(itemTemplate.LoadDataTemplate);
+            listView.ItemTemplate = CreateServiceRequestTemplate();
 
             var listStack = new StackLayout
             {

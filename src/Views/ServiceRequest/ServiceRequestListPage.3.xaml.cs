@@ -12,20 +12,6 @@ namespace NorraLix.Views.ServiceRequest
     /// </summary>
     public partial class ServiceRequestListPage : ContentPage
     {
-        ServiceRequestListViewModel viewModel;
-
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        public ServiceRequestListPage()
-        {
-            InitializeComponent();
-
-            // BindingContext is set after InitializeComponent, so bindings declared in XAML
-            // resolve against this same view model instance that the field keeps.
-            BindingContext = viewModel =  new ServiceRequestListViewModel();
-        }
-
         /// <summary>
         /// Talep listesinin satır şablonu
         /// </summary>
@@ -110,7 +96,7 @@ namespace NorraLix.Views.ServiceRequest
                 {
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     TextColor = darkBlue,
-                    FontFamily = (string)FindResource("Roboto-Bold"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Bold"),
                     VerticalOptions = LayoutOptions.Center,
                     FontSize = 30
                 };
@@ -150,7 +136,7 @@ namespace NorraLix.Views.ServiceRequest
                         TextColor = lightBlue,
                         VerticalOptions = LayoutOptions.CenterAndExpand,
                         HorizontalOptions = LayoutOptions.Start,
-                        FontFamily = (string)FindResource("Roboto-Bold"),
+                        FontFamily = (OnPlatform<string>)FindResource("Roboto-Bold"),
                         FontSize = 12
                     };
                     datePart.SetBinding(Label.TextProperty, new Binding("CreatedDate", stringFormat: format));
@@ -161,7 +147,7 @@ namespace NorraLix.Views.ServiceRequest
                 var vendorLabel = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
-                    FontFamily = (string)FindResource("Roboto-Bold"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Bold"),
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     TextColor = darkBlue,
                     Style = (Style)FindResource("LabelStyle")
@@ -177,7 +163,7 @@ namespace NorraLix.Views.ServiceRequest
                     HorizontalTextAlignment = TextAlignment.Start,
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
                     Style = (Style)FindResource("LabelStyle"),
-                    FontFamily = (string)FindResource("Roboto-Medium"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Medium"),
                     TextColor = Color.FromHex("#575757"),
                     HorizontalOptions = LayoutOptions.StartAndExpand
                 };
@@ -189,7 +175,7 @@ namespace NorraLix.Views.ServiceRequest
                     HorizontalTextAlignment = TextAlignment.Start,
                     FontSize = 10,
                     Style = (Style)FindResource("LabelStyle"),
-                    FontFamily = (string)FindResource("Roboto-Medium"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Medium"),
                     TextColor = darkBlue,
                     HorizontalOptions = LayoutOptions.StartAndExpand
                 };
@@ -201,7 +187,7 @@ namespace NorraLix.Views.ServiceRequest
                     HorizontalTextAlignment = TextAlignment.Start,
                     IsVisible = false,
                     Style = (Style)FindResource("LabelStyle"),
-                    FontFamily = (string)FindResource("Roboto-Medium"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Medium"),
                     TextColor = darkBlue,
                     HorizontalOptions = LayoutOptions.StartAndExpand
                 };
@@ -218,7 +204,7 @@ namespace NorraLix.Views.ServiceRequest
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     Style = (Style)FindResource("LabelStyle"),
-                    FontFamily = (string)FindResource("Roboto-Medium"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Medium"),
                     TextColor = darkBlue,
                     HorizontalOptions = LayoutOptions.Start,
                     VerticalOptions = LayoutOptions.EndAndExpand,
@@ -229,7 +215,7 @@ namespace NorraLix.Views.ServiceRequest
                     HorizontalTextAlignment = TextAlignment.Start,
                     Margin = new Thickness(0),
                     Style = (Style)FindResource("LabelStyle"),
-                    FontFamily = (string)FindResource("Roboto-Medium"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Medium"),
                     TextColor = darkBlue,
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     VerticalOptions = LayoutOptions.EndAndExpand
@@ -259,7 +245,7 @@ namespace NorraLix.Views.ServiceRequest
                 var requestNoLabel = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
-                    FontFamily = (string)FindResource("Roboto-Bold"),
+                    FontFamily = (OnPlatform<string>)FindResource("Roboto-Bold"),
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     TextColor = darkBlue,
                     Style = (Style)FindResource("LabelStyle")
@@ -290,7 +276,7 @@ namespace NorraLix.Views.ServiceRequest
                     Margin = new Thickness(0, 0, 15, 0),
                     IsVisible = true,
                     FontSize = 20,
-                    FontFamily = (string)FindResource("FontAwesomeSolid"),
+                    FontFamily = (OnPlatform<string>)FindResource("FontAwesomeSolid"),
                     TextColor = lightBlue,
                     FontAttributes = FontAttributes.None,
                     VerticalOptions = LayoutOptions.CenterAndExpand

@@ -28,10 +28,6 @@ namespace NorraLix.Views.ServiceRequest
         {
             InitializeComponent();
             _currentViewModel = BindingContext as ServiceRequestListPageViewModel;
-            // Subscriptions are registered from a thread-pool task, so the constructor returns
-            // before they exist; a message sent right after constructing the page can be missed.
-            var t = Task.Run(async () =>
-            {
                 // A "Category" message replaces the selected category and re-runs the filtered
                 // query; for category 1064 the category filter row is hidden and stays hidden for
                 // the life of this page.
@@ -58,7 +54,9 @@ namespace NorraLix.Views.ServiceRequest
                     }
                     _currentViewModel.FilteredServiceRequests();
                 });
-            });
+            if (categoryId != 0) _currentViewModel.SelectedCategory = new Category { id = categoryId };
+            if (vendorId != 0) _currentViewModel.SelectedVendor = new VendorModel { Id = vendorId };
+            _currentViewModel.FilteredServiceRequests();
         }
 
         private void AddCreateRequest(object sender, EventArgs e)
@@ -150,9 +148,7 @@ namespace NorraLix.Views.ServiceRequest
                 }
                 else
                 {
-                    // Throws if no category has been selected yet, since SelectedCategory is
-                    // dereferenced without a null check.
-                    if (_currentViewModel.SelectedCategory.id == 1064)
+                    if (_currentViewModel.SelectedCategory?.id == 1064)
                     {
                         await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestCreateOrUpdatePage(null), false);
                         // Sent after the create page is pushed so that page, if subscribed,

@@ -14,33 +14,12 @@ using Xamarin.Forms.Xaml;
 
 namespace NorraLix.Views.ServiceRequest
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServiceRequestPage : ContentPage
     {
-        public ServiceRequestPage()
-        {
-            var listViewModelDrawer = new ObservableCollection<DrawerItem>
-            {
-
-                new DrawerItem
-                {
-                    Name = Resources["DrawerNonRegisterUserCrossPlatform"] as String,
-                    NavigationPath = "Login",
-
-                }
-            };
-            
-            InitializeComponent();
-           
-        }
         protected override void OnAppearing()
         {
           
 
-        }
-
-        private void Tapped_ListviewItem(object sender, EventArgs config)
-        {
         }
 
         private View LoadItemTemplate()

@@ -12,6 +12,10 @@ namespace NorraLix.Views.ServiceRequest
         public ServiceRequestPage()
         {
             InitializeComponent();
+            var viewModel = new ViewModels.ServiceRequest.CreateServiceRequestPageViewModel();
+            BindingContext = viewModel;
+            viewModel.LoadCategories();
+            listView2.ItemTemplate = new DataTemplate(LoadItemTemplate);
         }
         private void Tapped_CreateRequest(object sender, EventArgs e)
         {
