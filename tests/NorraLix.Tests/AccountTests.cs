@@ -27,9 +27,6 @@ namespace NorraLix.Tests
         static Phone.Host AtMyAccount(string user = null, string password = null)
         {
             var host = TestApp.Start(user, password);
-            var started = false;
-            for (var i = 0; i < 50 && !started; i++, Thread.Sleep(100))
-                host.Main.Invoke(() => started = !(((NavigationPage)Application.Current.MainPage).CurrentPage is NorraLix.Views.StartPage));
             host.Main.Invoke(() => Application.Current.MainPage = new NavigationPage(new MyAccountPage()));
             host.Do("show");
             return host;

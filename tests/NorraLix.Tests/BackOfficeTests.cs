@@ -20,9 +20,6 @@ namespace NorraLix.Tests
         public BackOfficeTests()
         {
             host = TestApp.Start(member.User, member.Password);
-            // The start page hands over to the home page once the session is loaded.
-            for (var i = 0; Top() is NorraLix.Views.StartPage && i < 200; i++) System.Threading.Thread.Sleep(50);
-            host.Do("show");
             vendorId = App.CurrentCustomer.vendor_id;
         }
 
@@ -42,12 +39,6 @@ namespace NorraLix.Tests
             return Do("show", expect);
         }
 
-        Page Top()
-        {
-            Page top = null;
-            host.Main.Invoke(() => top = Application.Current.MainPage.Navigation.NavigationStack.Last());
-            return top;
-        }
 
         static string Photo()
         {
@@ -76,7 +67,7 @@ namespace NorraLix.Tests
             Assert.Contains("Ürün 1 | Yayında Değil", screen);
 
             screen = Do("tap Ürün 50", "Ürün adı: Ürün 50");
-            Assert.IsType<CreateProductPage>(Top());
+            Assert.IsType<CreateProductPage>(host.Top());
             Assert.Contains("Ürün adı: Ürün 50", screen);
             Assert.Contains("Ürünü Kaldır", screen);
         }
@@ -166,10 +157,10 @@ namespace NorraLix.Tests
             Open(() => new CreateProductPage(0));
             Assert.Contains("Yaptığınız değişiklikler geri alınamayacaktır. Emin misiniz?", Do("tap 1"));
             Do("tap Vazgeç");
-            Assert.IsType<CreateProductPage>(Top());
+            Assert.IsType<CreateProductPage>(host.Top());
             Do("tap 1");
             Do("tap Evet");
-            Assert.IsNotType<CreateProductPage>(Top());
+            Assert.IsNotType<CreateProductPage>(host.Top());
         }
 
         [Fact]
@@ -236,17 +227,17 @@ namespace NorraLix.Tests
             Assert.Contains("Temizlik", screen);
             Assert.DoesNotContain("Nakliyat", screen);
             screen = Do("tap Temizlik", "Min: 300");
-            Assert.IsType<ServiceProposalDetailPage>(Top());
+            Assert.IsType<ServiceProposalDetailPage>(host.Top());
             Assert.Contains("Min: 300 ₺", screen);
             Do("tap Teklif Veren Firma");
-            Assert.IsType<NorraLix.Views.Vendor.VendorDetailPage>(Top());
+            Assert.IsType<NorraLix.Views.Vendor.VendorDetailPage>(host.Top());
             Do("back");
             Do("tap 1", "Verilen Teklifler");
 
             screen = Do("tap Verilen Teklifler", "Nakliyat");
             Assert.Contains("Nakliyat | Teklif Numarası:", screen);
             Do("tap Nakliyat");
-            Assert.IsType<NorraLix.Views.ServiceRequest.ServiceRequestDetailPage>(Top());
+            Assert.IsType<NorraLix.Views.ServiceRequest.ServiceRequestDetailPage>(host.Top());
             Do("back", "<U+F1F8>");
 
             Do("tap <U+F1F8>", "[toast]");

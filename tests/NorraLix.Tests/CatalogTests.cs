@@ -51,13 +51,6 @@ namespace NorraLix.Tests
             return host.Do("show");
         }
 
-        static Page Top(Phone.Host host)
-        {
-            Page top = null;
-            host.Main.Invoke(() => top = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()
-                                         ?? Application.Current.MainPage.Navigation.NavigationStack.Last());
-            return top;
-        }
 
         static int Count(string screen, string tag) => Regex.Matches(screen, @"^\[\d+\] " + tag + "-", RegexOptions.Multiline).Count;
 
@@ -116,12 +109,12 @@ namespace NorraLix.Tests
             Assert.Contains("Gıda", screen);
             // Giyim has children (/api/categories/count > 0): another picker opens.
             screen = host.Do("tap Giyim");
-            Assert.IsType<FilterCategoryPage>(Top(host));
+            Assert.IsType<FilterCategoryPage>(host.Top());
             Assert.Contains("Tüm Giyim Ürünlerini Göster", screen);
             // Erkek Giyim has none: back on the list, filtered by it.
             screen = host.Do("tap Erkek Giyim");
 
-            Assert.IsType<ProductListPage>(Top(host));
+            Assert.IsType<ProductListPage>(host.Top());
             Assert.Contains($"{tag}-gomlek", screen);
             Assert.DoesNotContain($"{tag}-bulgur", screen);
             Assert.Contains("Erkek Giyim", screen);
@@ -176,19 +169,19 @@ namespace NorraLix.Tests
             var host = TestApp.Start();
             FromHome(host);
             host.Do("tap U+F055");
-            Assert.IsType<NorraLix.Views.Forms.LoginPage>(Top(host));
+            Assert.IsType<NorraLix.Views.Forms.LoginPage>(host.Top());
 
             var member = Backend.Member();
             host = TestApp.Start(member.User, member.Password);
             FromHome(host);
             host.Do("tap U+F055");
-            Assert.IsType<NorraLix.Views.Account.CompanyInformationPage>(Top(host));
+            Assert.IsType<NorraLix.Views.Account.CompanyInformationPage>(host.Top());
 
             var vendor = Backend.Member(vendor: true);
             host = TestApp.Start(vendor.User, vendor.Password);
             FromHome(host);
             host.Do("tap U+F055");
-            Assert.IsType<NorraLix.Views.BO.Products.CreateProductPage>(Top(host));
+            Assert.IsType<NorraLix.Views.BO.Products.CreateProductPage>(host.Top());
         }
 
         [Fact]
@@ -201,7 +194,7 @@ namespace NorraLix.Tests
             FromHome(host);
 
             var screen = host.Do($"tap {tag}-detay");
-            var page = Assert.IsType<ProductDetailPage>(Top(host));
+            var page = Assert.IsType<ProductDetailPage>(host.Top());
             Assert.Contains("100 ₺", screen);
             Assert.Contains("120 ₺", screen);
             Assert.Contains($"{tag}-detay açıklaması", screen);
@@ -215,7 +208,7 @@ namespace NorraLix.Tests
             host.Do("tap Tamam");
 
             host.Do("tap Firma Bilgileri");
-            Assert.IsType<NorraLix.Views.Vendor.VendorDetailPage>(Top(host));
+            Assert.IsType<NorraLix.Views.Vendor.VendorDetailPage>(host.Top());
         }
 
         [Fact]
@@ -228,14 +221,14 @@ namespace NorraLix.Tests
 
             host.Do("swipe Uygulamamız down");
             bool refreshing = true;
-            host.Main.Invoke(() => refreshing = Top(host).FindByName<SfPullToRefresh>("pullToRefresh").IsRefreshing);
+            host.Main.Invoke(() => refreshing = host.Top().FindByName<SfPullToRefresh>("pullToRefresh").IsRefreshing);
             Assert.False(refreshing);
 
             screen = host.Do("tap İş ilanları yayında");
-            Assert.IsType<NorraLix.Views.News.NewsDetailPage>(Top(host));
+            Assert.IsType<NorraLix.Views.News.NewsDetailPage>(host.Top());
             Assert.Contains("Firmalar artık iş ilanı verebilir", screen);
             host.Do("swipe down");
-            Assert.IsType<NorraLix.Views.News.NewsListPage>(Top(host));
+            Assert.IsType<NorraLix.Views.News.NewsListPage>(host.Top());
         }
 
         // ---- rules the jobs rest on ----

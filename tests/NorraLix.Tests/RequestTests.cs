@@ -49,13 +49,6 @@ namespace NorraLix.Tests
             return printed.Substring(0, printed.IndexOf("==== ")) + host.Do("show");
         }
 
-        static Page Top(Phone.Host host)
-        {
-            Page top = null;
-            host.Main.Invoke(() => top = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()
-                ?? Application.Current.MainPage.Navigation.NavigationStack.Last());
-            return top;
-        }
 
         static string Row(string no) => "Talep Numarası: | " + no;
 
@@ -152,19 +145,19 @@ namespace NorraLix.Tests
             var guest = TestApp.Start();
             Open(guest, () => new ServiceRequestListPage(0, 0));
             Do(guest, "tap <U+F055> | İlan Ekle");
-            Assert.IsType<Views.Forms.LoginPage>(Top(guest));
+            Assert.IsType<Views.Forms.LoginPage>(guest.Top());
 
             var member = Backend.Member();
             var customer = TestApp.Start(member.User, member.Password);
             Open(customer, () => new ServiceRequestListPage(0, 0));
             Do(customer, "tap <U+F055> | İlan Ekle");
-            Assert.IsType<Views.Account.CompanyInformationPage>(Top(customer));
+            Assert.IsType<Views.Account.CompanyInformationPage>(customer.Top());
 
             var c = Company();
             var company = TestApp.Start(c.User, c.Password);
             Open(company, () => new ServiceRequestListPage(0, 0));
             Do(company, "tap <U+F055> | İlan Ekle");
-            Assert.IsType<Views.BO.ServiceRequest.ServiceRequestCreateOrUpdatePage>(Top(company));
+            Assert.IsType<Views.BO.ServiceRequest.ServiceRequestCreateOrUpdatePage>(company.Top());
         }
 
         [Fact]
@@ -181,13 +174,13 @@ namespace NorraLix.Tests
             Assert.Contains("Teklif Ver", screen);
 
             Do(host, "tap /img/");
-            var album = Assert.IsType<ServiceRequestAlbumPopupPage>(Top(host));
+            var album = Assert.IsType<ServiceRequestAlbumPopupPage>(host.Top());
             Assert.Single((IEnumerable)album.FindByName<CarouselView>("cvImages").ItemsSource);
             Do(host, "tap <U+F00D>");
 
             var vendorName = (string)Backend.Send("GET", "/api/vendors/" + c.VendorId, null)["vendors"][0]["name"];
             Do(host, "tap " + vendorName);
-            Assert.IsType<Views.Vendor.VendorDetailPage>(Top(host));
+            Assert.IsType<Views.Vendor.VendorDetailPage>(host.Top());
         }
 
         [Fact]
@@ -200,7 +193,7 @@ namespace NorraLix.Tests
 
             Do(host, "tap Teklif Ver");
 
-            Assert.IsType<Views.Forms.LoginPage>(Top(host));
+            Assert.IsType<Views.Forms.LoginPage>(host.Top());
         }
 
         [Fact]
@@ -256,7 +249,7 @@ namespace NorraLix.Tests
             Do(host, "tap Tamam");
             Do(host, "type 3 250");
             Assert.Contains("Teklifiniz ulaşmıştır.", Do(host, "tap Teklif Ver"));
-            Assert.IsType<ServiceRequestDetailPage>(Top(host));
+            Assert.IsType<ServiceRequestDetailPage>(host.Top());
 
             var sent = Backend.Send("GET", "/api/serviceproposals?serviceRequestId=" + id, null)["service_proposals"].Single();
             Assert.Equal("Yarın gelebilirim.", (string)sent["comment"]);
@@ -287,7 +280,7 @@ namespace NorraLix.Tests
             Assert.Equal(622, (int)created["subcategory_id"]);
             Assert.Equal("Priz değişecek.", (string)created["comment"]);
             Assert.Single(created["images"]);
-            Assert.IsType<ServiceRequestListPage>(Top(host));
+            Assert.IsType<ServiceRequestListPage>(host.Top());
             Assert.Contains(Row((string)created["service_request_no"]), screen);
         }
 
@@ -305,7 +298,7 @@ namespace NorraLix.Tests
             Do(host, "tap Sil");
 
             Assert.Empty(form.Resources);
-            Assert.IsNotType<ImagePopup>(Top(host));
+            Assert.IsNotType<ImagePopup>(host.Top());
         }
     }
 }

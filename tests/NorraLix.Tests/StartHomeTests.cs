@@ -19,16 +19,6 @@ namespace NorraLix.Tests
 {
     public class StartHomeTests
     {
-        static Page Top(Phone.Host host)
-        {
-            Page top = null;
-            host.Main.Invoke(() =>
-            {
-                var nav = Application.Current.MainPage.Navigation;
-                top = nav.ModalStack.LastOrDefault() ?? nav.NavigationStack.Last();
-            });
-            return top;
-        }
 
         [Fact]
         public void GuestStartReachesHomeWithPublishedProductsAndRequests()
@@ -44,7 +34,7 @@ namespace NorraLix.Tests
             var screen = host.Do("show");
 
             Assert.Null(App.CurrentCustomer);
-            var home = Assert.IsType<HomePage>(Top(host));
+            var home = Assert.IsType<HomePage>(host.Top());
             var vm = (HomePageViewModel)home.BindingContext;
             Assert.NotEmpty(vm.Products);
             Assert.Contains("Kuru Gıda | " + vm.Products[0].name, screen);
@@ -59,7 +49,7 @@ namespace NorraLix.Tests
 
             var host = TestApp.Start(vendor.User, vendor.Password);
 
-            Assert.IsType<HomePage>(Top(host));
+            Assert.IsType<HomePage>(host.Top());
             Assert.Equal(vendor.CustomerId, App.CurrentCustomer.id);
             Assert.Equal(App.CurrentCustomer.vendor_id, App.CurrentVendor.Id);
             Assert.Equal(vendor.User, Settings.UserName);
@@ -112,7 +102,7 @@ namespace NorraLix.Tests
 
             host.Do("tap Talep Oluştur");
 
-            var top = Top(host);
+            var top = host.Top();
             if (vendor == null) Assert.IsType<LoginPage>(top);
             else if (vendor == false) Assert.IsType<CompanyInformationPage>(top);
             else Assert.IsType<ServiceRequestCreateOrUpdatePage>(top);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -9,6 +10,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NorraLix.Helpers;
+using Xamarin.Forms;
 
 namespace NorraLix.Tests
 {
@@ -91,7 +93,19 @@ namespace NorraLix.Tests
             }
             var host = new Phone.Host();
             host.Start();
+            // The start page opens home once the saved session has loaded: a test begins there.
+            for (var i = 0; i < 50 && !(Application.Current.MainPage is NavigationPage page && page.RootPage is Views.Home.HomePage); i++)
+                host.Do("show");
             return host;
+        }
+
+        /// <summary>The page on top: the last modal page, else the navigation stack's top.</summary>
+        public static Page Top(this Phone.Host host)
+        {
+            Page top = null;
+            host.Main.Invoke(() => top = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault()
+                                         ?? Application.Current.MainPage.Navigation.NavigationStack.Last());
+            return top;
         }
     }
 }

@@ -42,12 +42,6 @@ namespace NorraLix.Tests
             return host;
         }
 
-        static Page Top(Phone.Host host)
-        {
-            Page top = null;
-            host.Main.Invoke(() => top = Application.Current.MainPage.Navigation.NavigationStack.Last());
-            return top;
-        }
 
         [Fact]
         public void ListSearchesByNameAndOpensTheVendorWithItsDetails()
@@ -66,8 +60,8 @@ namespace NorraLix.Tests
             Assert.Contains("Ara | 05321234567", screen);
             Assert.Contains("Web Sitesi | norra.com.tr", screen);
             Assert.Contains("Yol Tarifi | Atatürk Cad. 5 | Çankaya | / | Ankara", screen);
-            Until(host, "show", s => ((VendorDetailPageViewModel)Top(host).BindingContext).HasSlider);
-            Assert.Single(((VendorDetailPageViewModel)Top(host).BindingContext).VendorPictures);
+            Until(host, "show", s => ((VendorDetailPageViewModel)host.Top().BindingContext).HasSlider);
+            Assert.Single(((VendorDetailPageViewModel)host.Top().BindingContext).VendorPictures);
         }
 
         [Fact]
@@ -111,7 +105,7 @@ namespace NorraLix.Tests
             host.Do("tap " + Row(screen, "Seçilmedi", 2));
 
             Assert.Contains("[toast] Lütfen il seçiniz", host.Events);
-            Assert.IsType<VendorListPage>(Top(host));
+            Assert.IsType<VendorListPage>(host.Top());
         }
 
         [Fact]
@@ -119,7 +113,7 @@ namespace NorraLix.Tests
         {
             var first = NewVendor();
             var host = OpenList(first.Name);
-            var refresh = ((Layout<View>)((Syncfusion.SfNavigationDrawer.XForms.SfNavigationDrawer)((ContentPage)Top(host)).Content).ContentView).Descendants().OfType<SfPullToRefresh>().Single();
+            var refresh = ((Layout<View>)((Syncfusion.SfNavigationDrawer.XForms.SfNavigationDrawer)((ContentPage)host.Top()).Content).ContentView).Descendants().OfType<SfPullToRefresh>().Single();
             var added = NewVendor();
 
             Until(host, "swipe " + first.Name + " down", s => s.Contains(added.Name) && !refresh.IsRefreshing);
@@ -150,12 +144,12 @@ namespace NorraLix.Tests
                 Assert.Contains("[map] 39.92,32.85", host.Events);
 
                 host.Do("tap Ürünler");
-                Assert.IsType<NorraLix.Views.Product.ProductListPage>(Top(host));
+                Assert.IsType<NorraLix.Views.Product.ProductListPage>(host.Top());
                 Assert.Equal(vendor.Id, sent.Id);
                 host.Do("back");
                 sent = null;
                 host.Do("tap Hizmet Talepleri");
-                Assert.IsType<NorraLix.Views.ServiceRequest.ServiceRequestListPage>(Top(host));
+                Assert.IsType<NorraLix.Views.ServiceRequest.ServiceRequestListPage>(host.Top());
                 Assert.Equal(vendor.Id, sent.Id);
             }
             finally
