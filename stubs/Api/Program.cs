@@ -47,7 +47,6 @@ IResult SaveRequest(ServiceRequest s, int id, HttpRequest r)
     s.id = id == 0 ? Next("request") : id;
     if (s.subcategory_id != 0) s.category_id = Main(s.subcategory_id);
     (s.category_name, s.subcategory_name, s.service_request_no) = (Cat(s.category_id)?.name, Cat(s.subcategory_id)?.name, s.id.ToString("D6"));
-    s.title = s.subcategory_name ?? s.category_name;
     s.published ??= true;
     Keep(s.images, r);
     db.requests.RemoveAll(x => x.id == s.id);
@@ -226,7 +225,7 @@ class Product { public int id, vendor_id, category_id; public string name, full_
 class ServiceRequest
 {
     public int id, category_id, subcategory_id, customer_id, vendor_id, proposal_count; public bool? published; public bool is_completed;
-    public string comment, category_name, subcategory_name, service_request_no, title; public DateTime careated_date, completed_date;
+    public string comment, category_name, subcategory_name, service_request_no; public DateTime careated_date, completed_date;
     public List<Image> images = []; public Vendor vendor;
 }
 class Proposal
