@@ -16,6 +16,7 @@ namespace Phone
     public class Host
     {
         public readonly MainThread Main = new MainThread();
+        static Host current;
         /// <summary>Every line the phone printed for a device action ([toast], [open], [call] ...), in order.</summary>
         public readonly List<string> Events = new List<string>();
         readonly StringBuilder output = new StringBuilder();   // lines not yet returned by Do
@@ -37,6 +38,8 @@ namespace Phone
         /// <summary>Sets up the platform, creates the app and starts it; returns the first screen.</summary>
         public string Start()
         {
+            if (current != null) current.Main.Retired = true;
+            current = this;
             var services = new PhoneServices(Main) { OpenUri = uri => Print("[open] " + uri.OriginalString) };
             Device.PlatformServices = services;
             Device.Info = new PhoneInfo();

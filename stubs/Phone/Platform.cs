@@ -47,8 +47,12 @@ namespace Phone
             }
         }
 
+        /// <summary>Set when another app has started in this process: as on a phone, the old one runs no more.</summary>
+        public bool Retired;
+
         public void Post(Action work)
         {
+            if (Retired) return;
             Interlocked.Exchange(ref HttpWatch.Unread, 0);
             Interlocked.Increment(ref busy);
             lastWork = Environment.TickCount64;
