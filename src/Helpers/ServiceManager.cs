@@ -114,6 +114,7 @@ namespace NorraLix.Helpers
                     {
                         Settings.ClearEverything();
                         App.CurrentCustomer = null;
+                        App.CurrentVendor = null;
                         UserDialogs.Instance.Toast("Lütfen sisteme giriş yapınız.");
                         Application.Current.MainPage = new StartPage();
                     });

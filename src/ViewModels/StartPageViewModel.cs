@@ -33,7 +33,8 @@ namespace NorraLix.ViewModels
                 // Customer must load first, since LoadVendorInfo uses
                 // App.CurrentCustomer.vendor_id to build its URL.
                 await LoadCustomerInfo(Settings.UserName);
-                await LoadVendorInfo();
+                if (App.CurrentCustomer != null)
+                    await LoadVendorInfo();
                 
             }           
     
@@ -71,9 +72,15 @@ namespace NorraLix.ViewModels
             var result = await serviceManager.Get<CustomerResponseModel>(Constraints.GetCustomerByUsername + "/" + userName);
             if (result != null)
             {
-                // An empty customers list gives a null customer, and the next lines then throw on
-                // App.CurrentCustomer.
+                // An empty customers list means the backend no longer knows this session: it ends,
+                // as App.OnStart ends an empty one, and home opens for a guest.
                 var resultCustomer = result.customers.FirstOrDefault();
+                if (resultCustomer == null)
+                {
+                    Settings.ClearEverything();
+                    App.CurrentCustomer = null;
+                    return;
+                }
                 App.CurrentCustomer = resultCustomer;
 
                 // Persists the customer as JSON so it can be read back from Settings.

@@ -47,7 +47,6 @@ IResult SaveRequest(ServiceRequest s, int id, HttpRequest r)
     s.id = id == 0 ? Next("request") : id;
     if (s.subcategory_id != 0) s.category_id = Main(s.subcategory_id);
     (s.category_name, s.subcategory_name, s.service_request_no) = (Cat(s.category_id)?.name, Cat(s.subcategory_id)?.name, s.id.ToString("D6"));
-    s.published ??= true;
     Keep(s.images, r);
     db.requests.RemoveAll(x => x.id == s.id);
     db.requests.Add(s);

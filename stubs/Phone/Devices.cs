@@ -1,7 +1,8 @@
 // The phone's devices behind the stand-ins: dialogs, toasts and the loading overlay on the screen, the photo picker
 // and camera (a picture's file path read from the next input line), the dialer, launcher, browser, maps, vibration
-// and sound as printed lines.
+// and sound as printed lines, and the geocoder for the places stubs/Api knows.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -11,6 +12,7 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Messaging;
 using Plugin.SimpleAudioPlayer;
+using Xamarin.Forms.Maps;
 
 namespace Phone
 {
@@ -23,7 +25,28 @@ namespace Phone
             CrossMessaging.Current = new Messaging(host);
             CrossSimpleAudioPlayer.Current = new AudioPlayer(host);
             Xamarin.Essentials.PhoneHost.Perform = (verb, detail) => host.Print($"[{verb}] {detail}");
+            Geocoder.Host = address => Places.Where(p => address.EndsWith(p.Key)).OrderByDescending(p => p.Key.Length).Select(p => p.Value).Take(1);
         }
+
+        /// <summary>The phone's geocoding service, for the districts and cities of stubs/Api/seed.json at their real
+        /// positions: an address ending "District/City" gets its district's position, else one ending in a known city gets
+        /// the city's; any other address gets no result.</summary>
+        static readonly Dictionary<string, Position> Places = new Dictionary<string, Position>
+        {
+            ["Ankara"] = new Position(39.93, 32.86),
+            ["Çankaya/Ankara"] = new Position(39.91, 32.85),
+            ["Keçiören/Ankara"] = new Position(39.98, 32.87),
+            ["Yenimahalle/Ankara"] = new Position(39.97, 32.81),
+            ["İstanbul"] = new Position(41.01, 28.98),
+            ["Kadıköy/İstanbul"] = new Position(40.99, 29.03),
+            ["Beşiktaş/İstanbul"] = new Position(41.04, 29.01),
+            ["Üsküdar/İstanbul"] = new Position(41.02, 29.02),
+            ["Şişli/İstanbul"] = new Position(41.06, 28.99),
+            ["İzmir"] = new Position(38.42, 27.14),
+            ["Konak/İzmir"] = new Position(38.42, 27.13),
+            ["Karşıyaka/İzmir"] = new Position(38.46, 27.11),
+            ["Bornova/İzmir"] = new Position(38.47, 27.22),
+        };
 
         class Closer : IDisposable
         {

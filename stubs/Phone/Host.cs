@@ -3,11 +3,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Com.OneSignal;
+using Com.OneSignal.Abstractions;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -236,7 +241,7 @@ namespace Phone
                 case Label l: text = l.Text ?? (l.FormattedText == null ? null : string.Concat(l.FormattedText.Spans.Select(s => s.Text))); break;
                 case Button b: text = b.Text; break;
                 case TextCell c: text = c.Text + (string.IsNullOrEmpty(c.Detail) ? "" : " | " + c.Detail); break;
-                case WebView w: text = "(web) " + (w.Source as UrlWebViewSource)?.Url; break;
+                case WebView w: text = "(web) " + WebPage(w); break;
                 case InputView _: return null;
                 default:
                     if (e.GetType().Assembly == typeof(View).Assembly || ((IElementController)e).LogicalChildren.Count > 0) return null;
@@ -244,6 +249,29 @@ namespace Phone
                     break;
             }
             return text == null ? null : Regex.Replace(text, "[\uE000-\uF8FF]", m => $"<U+{(int)m.Value[0]:X4}>");
+        }
+
+        static readonly ConditionalWeakTable<WebView, Tuple<string, string>> webPages = new ConditionalWeakTable<WebView, Tuple<string, string>>();
+
+        /// <summary>The address a web view opens and, below it, the page's text (tags dropped), fetched when the view
+        /// first shows that address.</summary>
+        static string WebPage(WebView view)
+        {
+            var url = (view.Source as UrlWebViewSource)?.Url;
+            if (url == null) return null;
+            if (!webPages.TryGetValue(view, out var page) || page.Item1 != url)
+            {
+                string text;
+                try
+                {
+                    using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                        text = string.Join("\n", WebUtility.HtmlDecode(Regex.Replace(client.GetStringAsync(url).Result, "<[^>]*>", "\n"))
+                                                   .Split('\n').Select(l => l.Trim()).Where(l => l != ""));
+                }
+                catch (AggregateException e) { text = "(the page did not load: " + e.InnerException?.Message + ")"; }
+                webPages.AddOrUpdate(view, page = Tuple.Create(url, text));
+            }
+            return url + "\n" + page.Item2;
         }
 
         // ---- commands ----
@@ -267,8 +295,8 @@ namespace Phone
                     break;
                 case "type":
                     var inputs = targets.Where(t => t.Element is InputView).ToList();
-                    var byPlaceholder = inputs.FirstOrDefault(t => ((InputView)t.Element).Placeholder is string p && p != ""
-                        && rest.StartsWith(p + " ", StringComparison.OrdinalIgnoreCase));
+                    var byPlaceholder = inputs.Where(t => ((InputView)t.Element).Placeholder is string p && p != ""
+                        && rest.StartsWith(p + " ", StringComparison.OrdinalIgnoreCase)).OrderByDescending(t => ((InputView)t.Element).Placeholder.Length).FirstOrDefault();
                     var target = byPlaceholder ?? Find(rest.Split(' ')[0], inputs);
                     var value = byPlaceholder != null ? rest.Substring(((InputView)byPlaceholder.Element).Placeholder.Length + 1)
                               : rest.Contains(' ') ? rest.Substring(rest.IndexOf(' ') + 1) : "";
@@ -288,11 +316,23 @@ namespace Phone
                 case "back":
                     Back();
                     break;
+                case "push":     // an opened notification; its key=value pairs are the notification's additional data
+                    OneSignal.Open(new OSNotificationOpenedResult
+                    {
+                        action = new OSNotificationAction(),
+                        notification = new OSNotification { payload = new OSNotificationPayload { additionalData = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)
+                            .Select(pair => pair.Split('=', 2)).ToDictionary(pair => pair[0], pair => (object)(pair.Length > 1 ? pair[1] : "")) } }
+                    });
+                    break;
+                case "network":
+                    if (rest == "on" || rest == "off") Connectivity.SetNetworkAccess(rest == "on" ? NetworkAccess.Internet : NetworkAccess.None);
+                    else Print("(network on|off)");
+                    break;
                 case "show":
                 case "quit":     // the program stops reading; the screen is left as it is
                     break;
                 default:
-                    Print("(commands: tap N|TEXT, type N|PLACEHOLDER VALUE, swipe [N|TEXT] left|right|up|down, back, show, quit)");
+                    Print("(commands: tap N|TEXT, type N|PLACEHOLDER VALUE, swipe [N|TEXT] left|right|up|down, back, push KEY=VALUE ..., network on|off, show, quit)");
                     break;
             }
         }
@@ -303,9 +343,18 @@ namespace Phone
             var numbered = targets.Where(t => t.Numbered).ToList();
             var found = int.TryParse(what, out int n)
                 ? (n >= 1 && n <= numbered.Count && among.Contains(numbered[n - 1]) ? numbered[n - 1] : null)
-                : among.FirstOrDefault(t => t.Text != null && t.Text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);
+                : among.Where(t => t.Text != null && t.Text.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(t => Rank(t, what)).FirstOrDefault();
             if (found == null) Print("(not on the screen: " + what + ")");
             return found;
+        }
+
+        /// <summary>How well a target fits the text asked for, best first: tappable items before labels, and within each a
+        /// text (or a " | " part of it) that is the text itself, then one that starts with it, then one that contains it.</summary>
+        static int Rank(Target target, string what)
+        {
+            var parts = target.Text.Split(" | ");
+            var fit = parts.Any(p => p.Equals(what, StringComparison.OrdinalIgnoreCase)) ? 0 : parts.Any(p => p.StartsWith(what, StringComparison.OrdinalIgnoreCase)) ? 1 : 2;
+            return (target.Numbered ? 0 : 3) + fit;
         }
 
         /// <summary>A touch goes to the touched element, or up to the first parent that takes it.</summary>

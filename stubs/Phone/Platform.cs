@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
@@ -53,9 +53,9 @@ namespace Phone
         public void Post(Action work)
         {
             if (Retired) return;
-            Interlocked.Exchange(ref HttpWatch.Unread, 0);
             Interlocked.Increment(ref busy);
             lastWork = Environment.TickCount64;
+            Interlocked.Exchange(ref HttpWatch.Unread, 0);   // after busy: whoever sees the answer read sees this work
             queue.Add(work);
         }
 
@@ -76,9 +76,11 @@ namespace Phone
             }
         }
 
-        public bool Quiet => busy == 0 && HttpWatch.InFlight == 0 && !Animating
-                             && Environment.TickCount64 - lastWork >= SettleMs
-                             && (HttpWatch.Unread == 0 || Environment.TickCount64 - HttpWatch.AnsweredAt >= 2000);
+        // Read in this order: an answer marks itself unread before it leaves InFlight, and Post counts its work as busy
+        // before it marks the answer read.
+        public bool Quiet => HttpWatch.InFlight == 0
+                             && (HttpWatch.Unread == 0 || Environment.TickCount64 - HttpWatch.AnsweredAt >= 2000)
+                             && busy == 0 && !Animating && Environment.TickCount64 - lastWork >= SettleMs;
 
         public void WaitQuiet()
         {
@@ -86,31 +88,30 @@ namespace Phone
         }
     }
 
-    /// <summary>Counts HTTP requests in flight (from the runtime's own HTTP diagnostics), so the screen waits for answers.
-    /// An answer counts as read once work reaches the main thread after it (or 2 s have passed): its headers arrive
-    /// before the app has read its body.</summary>
-    class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>Counts HTTP requests in flight (from HttpClient's own telemetry, the "System.Net.Http" event source), so
+    /// the screen waits for answers. A request is in flight until HttpClient has read its answer's body (RequestStop
+    /// comes after that; the handler's diagnostics stop at the headers, and a body read under load could outlast the
+    /// settle time). An answer counts as read once work reaches the main thread after it (or 2 s have passed).</summary>
+    class HttpWatch : EventListener
     {
         public static int InFlight, Unread;
         public static long AnsweredAt;
-        static IDisposable installed;
-        public static void Install() => installed = installed ?? DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
-        public void OnNext(DiagnosticListener listener)
+        static HttpWatch installed;
+        public static void Install() => installed = installed ?? new HttpWatch();
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
         }
-        public void OnNext(KeyValuePair<string, object> e)
+        protected override void OnEventWritten(EventWrittenEventArgs e)
         {
-            if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref InFlight);
-            else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+            if (e.EventName == "RequestStart") Interlocked.Increment(ref InFlight);
+            else if (e.EventName == "RequestStop")
             {
                 AnsweredAt = Environment.TickCount64;
                 Interlocked.Exchange(ref Unread, 1);
                 Interlocked.Decrement(ref InFlight);
             }
         }
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
     }
 
     /// <summary>Animation ticker: while animations run, posts a frame to the main thread every 16 ms.</summary>

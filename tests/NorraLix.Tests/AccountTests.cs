@@ -10,8 +10,7 @@ namespace NorraLix.Tests
 {
     public class AccountTests
     {
-        // The phone counts a request as answered once its headers are in; a body still on its way can come after
-        // the screen was printed, so a step that waits for an answer looks again until the text shows.
+        // A step that waits for an answer looks again until the text shows.
         static string Wait(Phone.Host host, string command, string text)
         {
             var screen = host.Do(command);
@@ -152,6 +151,7 @@ namespace NorraLix.Tests
             var saved = Backend.Send("GET", "/api/vendors/" + vendorId, null)["vendors"][0];
             Assert.Equal("5320000000", (string)saved["phone"]);
             Assert.Equal("Çankaya", (string)saved["district_name"]);
+            Assert.Contains("Kurumsal", host.Do("back"));
         }
 
         [Fact]
@@ -227,7 +227,7 @@ namespace NorraLix.Tests
         [Fact]
         public void AnUnauthorisedPutLogsTheMemberOut()
         {
-            var member = Backend.Member();
+            var member = Backend.Member(vendor: true);
             var host = AtMyAccount(member.User, member.Password);
             Wait(host, "tap Profilim", ": Üye");
             Settings.Token = "gecersiz";
@@ -236,6 +236,7 @@ namespace NorraLix.Tests
 
             Assert.Contains("[toast] Lütfen sisteme giriş yapınız.", screen);
             Assert.Null(App.CurrentCustomer);
+            Assert.Null(App.CurrentVendor);
             Assert.Equal("", Settings.CustomerInfo);
             host.Main.Invoke(() => Assert.IsType<NorraLix.Views.Home.HomePage>(((NavigationPage)Application.Current.MainPage).CurrentPage));
         }

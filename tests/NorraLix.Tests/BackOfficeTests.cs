@@ -179,7 +179,7 @@ namespace NorraLix.Tests
             Assert.Single(Requests().Single()["images"]);
 
             Do("tap Tamam");
-            Assert.Contains("Boya Badana", Open(() => new ServiceRequestListPage(), "Boya Badana"));
+            Assert.Contains("#Belirsiz", Open(() => new ServiceRequestListPage(), "Boya Badana"));
             Do("tap Boya Badana", "İlanı Kaldır");
             Do("tap <U+F00D>");
             Do("tap Evet");

@@ -27,7 +27,7 @@ namespace NorraLix.Tests
             {
                 service_request = new
                 {
-                    subcategory_id = subCategory, comment, customer_id = by.CustomerId, vendor_id = by.VendorId, careated_date = date,
+                    subcategory_id = subCategory, comment, customer_id = by.CustomerId, vendor_id = by.VendorId, careated_date = date, published = true,
                     images = image ? new[] { new { attachment = Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), mime_type = "image/jpg", name = "foto" } } : new object[0]
                 }
             })["service_requests"][0]["service_request_no"];
@@ -280,8 +280,10 @@ namespace NorraLix.Tests
             Assert.Equal(622, (int)created["subcategory_id"]);
             Assert.Equal("Priz değişecek.", (string)created["comment"]);
             Assert.Single(created["images"]);
+            // The wizard sends no published value: the request is kept out of the public list it opens.
+            Assert.Equal(Newtonsoft.Json.Linq.JTokenType.Null, created["published"].Type);
             Assert.IsType<ServiceRequestListPage>(host.Top());
-            Assert.Contains(Row((string)created["service_request_no"]), screen);
+            Assert.DoesNotContain(Row((string)created["service_request_no"]), screen);
         }
 
         [Fact]

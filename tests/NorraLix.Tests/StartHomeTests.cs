@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Com.OneSignal;
-using Com.OneSignal.Abstractions;
 using NorraLix.Helpers;
 using NorraLix.ViewModels.Home;
 using NorraLix.Views.Account;
@@ -11,7 +9,6 @@ using NorraLix.Views.Common;
 using NorraLix.Views.Forms;
 using NorraLix.Views.Home;
 using NorraLix.Views.News;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
@@ -28,7 +25,7 @@ namespace NorraLix.Tests
             // The home page asks for a random page 1..4 of six products: 19 make every page hold one.
             for (var i = 0; i < 19; i++)
                 Backend.Send("POST", "/api/products", token, new { product = new { name = $"Zeytinyağı {i}", category_id = 1071, price = 100, published = true } });
-            var requestId = (int)Backend.Send("POST", "/api/servicerequests", token, new { service_request = new { category_id = 620, subcategory_id = 621, customer_id = vendor.CustomerId, comment = "Salon boyanacak" } })["service_requests"][0]["id"];
+            var requestId = (int)Backend.Send("POST", "/api/servicerequests", token, new { service_request = new { category_id = 620, subcategory_id = 621, customer_id = vendor.CustomerId, comment = "Salon boyanacak", published = true } })["service_requests"][0]["id"];
 
             var host = TestApp.Start();
             var screen = host.Do("show");
@@ -54,6 +51,15 @@ namespace NorraLix.Tests
             Assert.Equal(App.CurrentCustomer.vendor_id, App.CurrentVendor.Id);
             Assert.Equal(vendor.User, Settings.UserName);
             Assert.DoesNotContain("Üye Ol", host.Do("show"));
+
+            // A session the backend no longer knows (its store was reset) ends at the next start: home opens for a guest.
+            Settings.UserName = "5999999999";
+            host = new Phone.Host();
+            var screen = host.Start() + host.Do("show");
+            Assert.Contains("Üye Ol", screen);
+            Assert.IsType<HomePage>(host.Top());
+            Assert.Null(App.CurrentCustomer);
+            Assert.True(string.IsNullOrEmpty(Settings.Token));
         }
 
         [Fact]
@@ -77,12 +83,7 @@ namespace NorraLix.Tests
         {
             var host = TestApp.Start();
 
-            host.Main.Invoke(() => OneSignal.Open(new OSNotificationOpenedResult
-            {
-                action = new OSNotificationAction(),
-                notification = new OSNotification { payload = new OSNotificationPayload { additionalData = new Dictionary<string, object> { ["page"] = "news" } } }
-            }));
-            host.Do("show");
+            host.Do("push page=news");
 
             IReadOnlyList<Page> stack = null;
             host.Main.Invoke(() => stack = Application.Current.MainPage.Navigation.NavigationStack);
@@ -114,17 +115,17 @@ namespace NorraLix.Tests
             var host = TestApp.Start();
             try
             {
-                host.Main.Invoke(() => Connectivity.SetNetworkAccess(NetworkAccess.None));
-                host.Do("show");
+                host.Do("network off");
                 Assert.Contains("[toast] Lütfen bağlantınızı kontrol ediniz.", host.Events);
 
-                host.Main.Invoke(() => ((HomePageViewModel)((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).NoInternet());
-                host.Do("show");
+                host.Do("tap Hesabım");
+                host.Do("tap Giriş Yap");
+                host.Do("tap Giriş Yap");
                 Assert.IsType<NoInternetPage>(Application.Current.MainPage);
             }
             finally
             {
-                host.Main.Invoke(() => Connectivity.SetNetworkAccess(NetworkAccess.Internet));
+                host.Do("network on");
             }
         }
     }

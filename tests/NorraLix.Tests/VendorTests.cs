@@ -7,7 +7,6 @@ using NorraLix.ViewModels.Vendor;
 using NorraLix.Views.Vendor;
 using Syncfusion.SfPullToRefresh.XForms;
 using Xamarin.Forms;
-using Xamarin.Forms.Maps;
 using Xunit;
 
 namespace NorraLix.Tests
@@ -17,11 +16,11 @@ namespace NorraLix.Tests
         static int count;
 
         /// <summary>A company saved through the API by a new member; its name is unique in the run.</summary>
-        static (string Name, int Id) NewVendor(string phone = "05321234567", string address = "Atatürk Cad. 5", int city = 6, int district = 601, int category = 620)
+        static (string Name, int Id) NewVendor(string phone = "05321234567", string address = "Atatürk Cad. 5", int city = 6, int district = 601, int category = 620, string website = "norra.com.tr")
         {
             var name = $"Norra Boya {Environment.ProcessId % 1000}x{Interlocked.Increment(ref count)}";
             var m = Backend.Member();
-            var saved = Backend.Send("POST", "/api/apply_vendor", Backend.Token(m.User, m.Password), new { name, phone, address, website = "norra.com.tr", description = name + " açıklaması", city_id = city, district_id = district, category_id = category });
+            var saved = Backend.Send("POST", "/api/apply_vendor", Backend.Token(m.User, m.Password), new { name, phone, address, website, description = name + " açıklaması", city_id = city, district_id = district, category_id = category });
             return (name, (int)saved["vendors"][0]["id"]);
         }
 
@@ -127,8 +126,6 @@ namespace NorraLix.Tests
             var vendor = NewVendor();
             var host = OpenList(vendor.Name);
             Until(host, "tap " + vendor.Name, s => s.Contains("açıklaması"));
-            string asked = null;
-            Geocoder.Host = address => { asked = address; return new[] { new Position(39.92, 32.85) }; };
             VendorModel sent = null;
             MessagingCenter.Subscribe<VendorModel>(this, "Vendor", v => sent = v);
             try
@@ -140,8 +137,7 @@ namespace NorraLix.Tests
                 Assert.Contains("[call] +90 (532) 123 45 67", host.Events);
                 Assert.Contains("[open] whatsapp://send?phone=905321234567", host.Events);
                 Assert.Contains("[open] http://norra.com.tr", host.Events);
-                Assert.Equal("Atatürk Cad. 5 Çankaya/Ankara", asked);
-                Assert.Contains("[map] 39.92,32.85", host.Events);
+                Assert.Contains("[map] 39.91,32.85", host.Events);     // the phone's geocoder: Çankaya/Ankara
 
                 host.Do("tap Ürünler");
                 Assert.IsType<NorraLix.Views.Product.ProductListPage>(host.Top());
@@ -154,24 +150,34 @@ namespace NorraLix.Tests
             }
             finally
             {
-                Geocoder.Host = null;
                 MessagingCenter.Unsubscribe<VendorModel>(this, "Vendor");
             }
         }
 
         [Fact]
-        public void DetailWithoutPhoneOrAddressSaysSo()
+        public void DetailWithoutPhoneAddressOrWebSiteSaysSo()
         {
-            var vendor = NewVendor(phone: "", address: "");
+            var vendor = NewVendor(phone: "", address: "", website: null);
             var host = OpenList(vendor.Name);
             Until(host, "tap " + vendor.Name, s => s.Contains("açıklaması"));
 
             host.Do("tap Ara");
             host.Do("tap Yol Tarifi");
+            host.Do("tap Web Sitesi");
 
             Assert.Contains("[toast] Telefon numarası tanımlanmamıştır.", host.Events);
             Assert.Contains("[toast] Adres tanımlanmamıştır.", host.Events);
-            Assert.DoesNotContain(host.Events, e => e.StartsWith("[call]") || e.StartsWith("[map]"));
+            Assert.Contains("[toast] Web sitesi tanımlanmamıştır.", host.Events);
+            Assert.DoesNotContain(host.Events, e => e.StartsWith("[call]") || e.StartsWith("[map]") || e.StartsWith("[open]") || e.StartsWith("[crash]"));
+        }
+
+        [Fact]
+        public void ContractedBrandsListTheSavedCompanies()
+        {
+            var vendor = NewVendor();
+            var host = TestApp.Start();
+
+            Assert.Contains(vendor.Name, host.Do("tap Anlaşmalı Markalar"));
         }
     }
 }

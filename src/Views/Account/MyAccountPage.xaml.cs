@@ -37,6 +37,7 @@ namespace NorraLix.Views.Account
             {
                 _currentViewModel.NotifyPropertyChanged("ShowToGuestUser");
                 _currentViewModel.NotifyPropertyChanged("ShowToLoggedUser");
+                _currentViewModel.NotifyPropertyChanged("CurrentUser");
             });
         }
 

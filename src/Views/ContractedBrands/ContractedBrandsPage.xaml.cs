@@ -14,6 +14,7 @@ namespace NorraLix.Views.ContractedBrands
         public ContractedBrandsPage()
         {
             InitializeComponent();
+            webView.Source = Helpers.Constraints.BaseUrl + "/contracted-brands";
         }
     }
 }

@@ -50,6 +50,11 @@ namespace NorraLix.Views.Vendor
 
         async void Tapped_WebSite(System.Object sender, System.EventArgs e)
         {
+            if (string.IsNullOrEmpty(_currentViewModel.VendorModel.Website))
+            {
+                UserDialogs.Instance.Toast("Web sitesi tanımlanmamıştır.");
+                return;
+            }
             string webUrl = _currentViewModel.VendorModel.Website;
             if (!_currentViewModel.VendorModel.Website.Contains("http"))
             {
