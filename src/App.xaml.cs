@@ -57,8 +57,8 @@ namespace NorraLix
         {
             var actionID = result.action.actionID;
 
-            // Indexing additionalData throws if the payload has no "page" key.
-            if (Convert.ToString(result.notification.payload.additionalData["page"]).Equals("news"))
+            // A payload without additional data or without a "page" key opens nothing.
+            if (result.notification.payload.additionalData?.TryGetValue("page", out var page) == true && Convert.ToString(page).Equals("news"))
             {
                 Current.MainPage = new NavigationPage(new HomePage());
                 Current.MainPage.Navigation.PushAsync(new NewsListPage());

@@ -7,7 +7,7 @@ namespace NorraLix.Helpers
 
         }
 
-        public static string BaseUrl = "http://203.0.113.10:9012";
+        public static string BaseUrl = "https://203.0.113.10:9012";
         public static string Token = "/token";
         public static string Categories = "/api/categories";
         public static string CategoriesCount = "/api/categories/count";

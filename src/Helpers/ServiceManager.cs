@@ -83,7 +83,7 @@ namespace NorraLix.Helpers
         {
             try
             {
-                var client = GetClient();
+                using var client = GetClient();
                 var json = JsonConvert.SerializeObject(request);
                 var response = await client.PostAsync(Constraints.BaseUrl + urlparam, new StringContent(json, Encoding.UTF8, "application/json"));
 
@@ -104,7 +104,7 @@ namespace NorraLix.Helpers
         {
             try
             {
-                var client = GetClient();
+                using var client = GetClient();
                 var json = JsonConvert.SerializeObject(request);
 
                 var response = await client.PutAsync(Constraints.BaseUrl + urlparam, new StringContent(json, Encoding.UTF8, "application/json"));

@@ -62,9 +62,9 @@ namespace NorraLix.Templates
 
             StackLayout control = (StackLayout)sender;
             control.IsEnabled = false;
-            control.IsEnabled = true;
 
             await Application.Current.MainPage.Navigation.PushAsync(new SelectActionPage());
+            control.IsEnabled = true;
 		}
 
 		async void ToNewsPage(object sender, EventArgs e)

@@ -26,11 +26,14 @@ namespace NorraLix.ViewModels
     public class BaseViewModel : INotifyPropertyChanged
     {
         public bool IsNotConnected { get; set; }
+        static BaseViewModel()
+        {
+            // Subscribed once for all view models, so a connectivity change shows one toast and
+            // the static event holds no view model alive.
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+        }
         public BaseViewModel()
         {
-            // Every instance subscribes to the static event and is never unsubscribed, so each
-            // live view model shows its own toast on a connectivity change.
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
             // Set once here; nothing later in this class updates it or raises a change for it.
             IsNotConnected = Connectivity.NetworkAccess != NetworkAccess.Internet;
         }
@@ -59,7 +62,7 @@ namespace NorraLix.ViewModels
         /// Red toast with a 100 ms vibration; all three notification helpers differ only in
         /// background colour.
         /// </summary>
-        internal void ErrorNotification(string message)
+        internal static void ErrorNotification(string message)
         {
             var toastConfig = new ToastConfig(message);
             toastConfig.SetBackgroundColor(System.Drawing.Color.Red);
@@ -67,7 +70,7 @@ namespace NorraLix.ViewModels
             Vibration.Vibrate(100);
             UserDialogs.Instance.Toast(toastConfig);
         }
-        internal void SuccessNotification(string message)
+        internal static void SuccessNotification(string message)
         {
             var toastConfig = new ToastConfig(message);
             toastConfig.SetBackgroundColor(System.Drawing.Color.Green);
@@ -83,7 +86,7 @@ namespace NorraLix.ViewModels
             Vibration.Vibrate(100);
             UserDialogs.Instance.Toast(toastConfig);
         }
-        void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+        static void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
             var toastConfig = new ToastConfig("Lütfen bağlantınızı kontrol ediniz.");
             toastConfig.SetBackgroundColor(System.Drawing.Color.FromName("#a94442"));
@@ -94,11 +97,11 @@ namespace NorraLix.ViewModels
             // counts as disconnected.
             if (e.NetworkAccess != NetworkAccess.Internet)
             {
-                this.ErrorNotification("Lütfen bağlantınızı kontrol ediniz.");
+                ErrorNotification("Lütfen bağlantınızı kontrol ediniz.");
             }
             else
             {
-                this.SuccessNotification("İnternet bağlantınız başarılı");
+                SuccessNotification("İnternet bağlantınız başarılı");
             }
         }
         bool _showToLoggedUser;
@@ -235,7 +238,7 @@ namespace NorraLix.ViewModels
             
             try
             {
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 byte[] bytes = wc.DownloadData(Constraints.BaseUrl);
                 output = true;
             }

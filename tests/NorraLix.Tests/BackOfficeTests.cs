@@ -126,9 +126,14 @@ namespace NorraLix.Tests
             Do("tap Gıda", "Kuru Gıda");
             Do("tap Kuru Gıda", "Kuru Gıda\n[7] Seç");
             Do("type Fiyat 100");
-            Do("type Eski fiyat 100");
+            Do("type Eski fiyat 90");
             Assert.Contains("İndirimli fiyat, ana ürün fiyatından yüksek olamaz.", Do("tap Kaydet"));
             Assert.Empty(Products());
+            // An old price of 0 is no discount: the product is saved.
+            Do("tap Tamam");
+            Do("type Eski fiyat 0");
+            Assert.Contains("İşlem Tamamlandı", Do("tap Kaydet", "İşlem Tamamlandı"));
+            Assert.Equal(0m, (decimal)Products().Single()["old_price"]);
         }
 
         [Fact]

@@ -256,6 +256,18 @@ namespace NorraLix.Tests
             Assert.Equal(100m, (decimal)sent["min_amount"]);
             Assert.Equal(250m, (decimal)sent["max_amount"]);
             Assert.Equal(c.VendorId, (int)sent["vendor_id"]);
+
+            // A proposal the backend refuses (the request was deleted meanwhile) is not reported as sent.
+            Do(host, "tap Tamam");
+            Do(host, "tap Teklif Ver");
+            Do(host, "type Teklifiniz hakkında teslim türü, ek bedel vb. tüm detay ve açıklamaları yazınız. Yine gelirim.");
+            Do(host, "type 2 100");
+            Do(host, "type 3 250");
+            Backend.Send("DELETE", "/api/servicerequests/" + id, null);
+            var refused = Do(host, "tap Teklif Ver");
+            Assert.Contains("Bir problem oluştu. Lütfen daha sonra tekrar deneyiniz.", refused);
+            Assert.DoesNotContain("Teklifiniz ulaşmıştır.", refused);
+            Assert.IsType<CreateServiceProposalPage>(host.Top());
         }
 
         [Fact]

@@ -82,6 +82,9 @@ namespace NorraLix.Tests
         public void NewsPushOpensTheNewsListOverHome()
         {
             var host = TestApp.Start();
+            // A notification for anything else opens nothing, and nothing crashes.
+            host.Do("push id=7");
+            Assert.DoesNotContain(host.Events, e => e.StartsWith("[crash]"));
 
             host.Do("push page=news");
 
@@ -116,7 +119,8 @@ namespace NorraLix.Tests
             try
             {
                 host.Do("network off");
-                Assert.Contains("[toast] Lütfen bağlantınızı kontrol ediniz.", host.Events);
+                // One toast, however many view models have been made.
+                Assert.Single(host.Events, e => e == "[toast] Lütfen bağlantınızı kontrol ediniz.");
 
                 host.Do("tap Hesabım");
                 host.Do("tap Giriş Yap");

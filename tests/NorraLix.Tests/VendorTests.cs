@@ -158,7 +158,8 @@ namespace NorraLix.Tests
         public void DetailWithoutPhoneAddressOrWebSiteSaysSo()
         {
             var vendor = NewVendor(phone: "", address: "", website: null);
-            var host = OpenList(vendor.Name);
+            var unplaced = NewVendor(city: 0, district: 0);
+            var host = OpenList(unplaced.Name);
             Until(host, "tap " + vendor.Name, s => s.Contains("açıklaması"));
 
             host.Do("tap Ara");
@@ -169,6 +170,13 @@ namespace NorraLix.Tests
             Assert.Contains("[toast] Adres tanımlanmamıştır.", host.Events);
             Assert.Contains("[toast] Web sitesi tanımlanmamıştır.", host.Events);
             Assert.DoesNotContain(host.Events, e => e.StartsWith("[call]") || e.StartsWith("[map]") || e.StartsWith("[open]") || e.StartsWith("[crash]"));
+
+            // An address the geocoder can't place (no city or district saved) opens no map.
+            host.Do("back");
+            Until(host, "tap " + unplaced.Name, s => s.Contains("açıklaması"));
+            host.Do("tap Yol Tarifi");
+            Assert.Contains("[toast] Adres haritada bulunamadı.", host.Events);
+            Assert.DoesNotContain(host.Events, e => e.StartsWith("[map]"));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace NorraLix.BL.Customer
         public async Task<CustomerResponseModel> GetCustomerByUsername(string username)
         {
             var serviceManager = new ServiceManager();
-            var response = await serviceManager.Get<CustomerResponseModel>(Constraints.GetCustomerByUsername + "/" + Settings.UserName);
+            var response = await serviceManager.Get<CustomerResponseModel>(Constraints.GetCustomerByUsername + "/" + username);
 
             if (response == null)
             {

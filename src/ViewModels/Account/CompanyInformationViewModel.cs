@@ -294,7 +294,7 @@ namespace NorraLix.ViewModels.Account
             {
                 vendorModel.Id = App.CurrentCustomer.vendor_id;
                 VendorResponseModel __result = await serviceManager.Put<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
-                if (__result == null)
+                if (__result == null || !__result.Vendors.Any())
                 {
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
@@ -303,8 +303,6 @@ namespace NorraLix.ViewModels.Account
                 if (__result != null)
                 {
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                    // Assumes the reply holds at least one vendor; an empty list makes
-                    // FirstOrDefault return null and this throws.
                     App.CurrentCustomer.vendor_id = __result.Vendors.FirstOrDefault().Id;
                     App.CurrentVendor = __result.Vendors.FirstOrDefault();
                     IsBusy = false;
@@ -314,7 +312,7 @@ namespace NorraLix.ViewModels.Account
             else
             {
                 VendorResponseModel __result = await serviceManager.Post<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
-                if (__result == null)
+                if (__result == null || !__result.Vendors.Any())
                 {
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();

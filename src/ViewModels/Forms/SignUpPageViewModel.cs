@@ -215,9 +215,9 @@ namespace NorraLix.ViewModels.Forms
 
             }
 
-            // Success is judged by the first returned customer having a nonzero id. If customers
-            // is empty, FirstOrDefault returns null and .id throws.
-            if (result.customers?.FirstOrDefault().id != 0)
+            // Success is judged by the first returned customer having a nonzero id; a missing or
+            // empty customers list counts as id 0.
+            if ((result.customers?.FirstOrDefault()?.id ?? 0) != 0)
             {
                 UserDialogs.Instance.Alert("Tebrikler... Kaydınız oluşturuldu.");
                 ISimpleAudioPlayer player = CrossSimpleAudioPlayer.Current;

@@ -7,6 +7,7 @@ using NorraLix.ViewModels.Home;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace NorraLix.ViewModels.Products
@@ -44,7 +45,7 @@ namespace NorraLix.ViewModels.Products
 
         public ProductListPageViewModel()
         {
-            LoadMoreItemsCommand = new Command<object>(LoadMoreItems);
+            LoadMoreItemsCommand = new Command<object>(LoadMoreItems, obj => !IsBusy);
         }
         /// <summary>
         /// Loads every published product in one request, with no paging or filters; on a null
@@ -93,7 +94,6 @@ namespace NorraLix.ViewModels.Products
             {
                 subUrl += subUrl.Contains("?") ? $"&vendorId={SelectedVendor.Id}" : $"?vendorId={SelectedVendor.Id}";
             }
-            IsBusy = false;
             subUrl += subUrl.Contains("?") ? $"&PublishedStatus=published" : $"?PublishedStatus=published";
             subUrl += subUrl.Contains("?") ? $"&page={1}" : $"?page={1}";
             subUrl += subUrl.Contains("?") ? $"&limit={10}" : $"?limit={10}";
@@ -133,8 +133,8 @@ namespace NorraLix.ViewModels.Products
         }
         public Command<object> LoadMoreItemsCommand { get; set; }
         /// <summary>
-        /// async void with no await: AddProducts runs in the background, so IsBusy is reset in
-        /// finally before the page has actually loaded.
+        /// AddProducts is awaited, so IsBusy is reset in finally once the page has loaded, and no
+        /// second page is asked for meanwhile.
         /// </summary>
         public async void LoadMoreItems(object obj)
         {
@@ -145,7 +145,7 @@ namespace NorraLix.ViewModels.Products
                 // The page number is raised before the request; AddProducts takes it back if the
                 // request fails or the page comes back empty.
                 pageNo = pageNo + 1;
-                AddProducts(pageNo);
+                await AddProducts(pageNo);
 
 
 
@@ -163,7 +163,7 @@ namespace NorraLix.ViewModels.Products
         /// Appends one page of ten filtered products to Products. It needs Products to be already
         /// set by an earlier load; a page of 0 uses the default.
         /// </summary>
-        public async void AddProducts(int page = 0)
+        public async Task AddProducts(int page = 0)
         {
 
             ServiceManager manager = new ServiceManager();

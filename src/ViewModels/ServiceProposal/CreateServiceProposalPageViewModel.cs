@@ -120,9 +120,13 @@ namespace NorraLix.ViewModels.ServiceProposal
             // NullReferenceException is thrown.
             request.ServiceProposalModel.CustomerId = App.CurrentCustomer.id;
             request.ServiceProposalModel.VendorId = App.CurrentVendor.Id;
-            // The success alert and page close follow once CreateProposal completes. Its outcome
-            // is not checked.
-            await _serviceProposalManager.CreateProposal(request);
+            // The success alert and page close follow once CreateProposal has succeeded; a failed
+            // post shows the problem message and leaves the page open.
+            if (await _serviceProposalManager.CreateProposal(request) == null)
+            {
+                HasProblem();
+                return;
+            }
             UserDialogs.Instance.Alert("Teklifiniz ulaşmıştır.");
             await Application.Current.MainPage.Navigation.PopModalAsync();
         }

@@ -227,10 +227,11 @@ namespace NorraLix.ViewModels.ServiceRequest
                     foreach (TicketImage item in Resources)
                     {
                         var image = new ImageModel();
-                        image.Binary = GetImageStreamAsBytes(item.MediaFile.GetStream());
-                        // Any extension containing "jpg" is sent as image/jpg, and every other
-                        // extension, jpeg included, is sent as image/png.
-                        if (Path.GetExtension(item.MediaFile.Path).Contains("jpg"))
+                        using (var stream = item.MediaFile.GetStream())
+                            image.Binary = GetImageStreamAsBytes(stream);
+                        // .jpg and .jpeg, in any case, are sent as image/jpg, and every other
+                        // extension as image/png.
+                        if (new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(item.MediaFile.Path).ToLowerInvariant()))
                         {
                             image.MimeType = "image/jpg";
                         }
@@ -250,16 +251,14 @@ namespace NorraLix.ViewModels.ServiceRequest
                     ServiceManager manager = new ServiceManager();
                     var response = await manager.Post<Models.Services.Request.ServiceRequestModel, ServiceRequestResponseModel>(serviceRequestModel, Constraints.CreateServiceRequest);
 
-                    // A null response means the call failed, so the loader is hidden and the
-                    // problem handler runs.
-                    if (response == null)
+                    // A null response or an empty result means the call failed, so the loader is
+                    // hidden and the problem handler runs.
+                    if (response == null || !response.ServiceRequests.Any())
                     {
                         UserDialogs.Instance.HideLoading();
                         HasProblem();
                         return;
                     }
-                    // With an empty result the loading dialog is never hidden and the page stays
-                    // as it is.
                     if (response.ServiceRequests.Any())
                     {
                         UserDialogs.Instance.HideLoading();

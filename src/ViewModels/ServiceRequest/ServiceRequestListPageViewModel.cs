@@ -84,10 +84,8 @@ namespace NorraLix.ViewModels.ServiceRequest
                 url += url.Contains("?") ? string.Format("&vendorId={0}", SelectedVendor.Id) : string.Format("?vendorId={0}", SelectedVendor.Id);
             }
 
-            IsBusy = false;
             url += url.Contains("?") ? "&published=true" : "?published=true";
 
-            IsBusy = false;
             _requestedUrl = url;
             var response = await serviceManager.Get<ServiceRequestResponseModel>(url);
             // A filter asked for while this one loaded (the page's own load on open, then the
@@ -138,10 +136,10 @@ namespace NorraLix.ViewModels.ServiceRequest
                 IsBusy = false;
                 var response = await serviceManager.Get<ServiceRequestResponseModel>(url);
 
-                // On failure IsRefreshing is left as it was, so a pull-to-refresh spinner can keep
-                // running.
+                // On failure the pull-to-refresh spinner is stopped too.
                 if (response == null)
                 {
+                    IsRefreshing = false;
                     UserDialogs.Instance.Alert("Lütfen daha sonra tekrar deneyiniz...");
                     return;
                 }

@@ -161,8 +161,8 @@ namespace NorraLix.Views.Account
             UserDialogs.Instance.ShowLoading();
 
             // IsNullOrEmpty lets whitespace-only text through. Each early return hides the loading
-            // dialog first so it does not stay on screen.
-            if (string.IsNullOrEmpty(CustomerModel.first_name))
+            // dialog first so it does not stay on screen; a profile not loaded yet has no name.
+            if (string.IsNullOrEmpty(CustomerModel?.first_name))
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Toast("Ad alanı boş bırakılamaz");

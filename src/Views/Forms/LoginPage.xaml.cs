@@ -22,12 +22,12 @@ namespace NorraLix.Views.Forms
         }
 
 
-        void Clicked_Signup(object sender, EventArgs e)
+        async void Clicked_Signup(object sender, EventArgs e)
         {
             // Pops the top modal before pushing sign-up, so the new page takes its place instead
-            // of stacking on it. Neither call is awaited.
-            Application.Current.MainPage.Navigation.PopModalAsync();
-            Application.Current.MainPage.Navigation.PushModalAsync(new SignUpPage());
+            // of stacking on it. The push waits for the pop.
+            await Application.Current.MainPage.Navigation.PopModalAsync();
+            await Application.Current.MainPage.Navigation.PushModalAsync(new SignUpPage());
         }
 
         void ToPasswordHelp(object sender, EventArgs e)

@@ -43,11 +43,11 @@ namespace NorraLix.Views.Forms
             control.IsEnabled = true;
         }
 
-        private void Clicked_Login(object sender, EventArgs e)
+        private async void Clicked_Login(object sender, EventArgs e)
         {
             // As LoginPage's "Kayıt Ol": the login page takes this modal's place, so its close button has a modal to close.
-            Application.Current.MainPage.Navigation.PopModalAsync();
-            Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
+            await Application.Current.MainPage.Navigation.PopModalAsync();
+            await Application.Current.MainPage.Navigation.PushModalAsync(new LoginPage());
         }
 
         private async void ToHomePage(object sender, EventArgs e)

@@ -107,7 +107,7 @@ namespace NorraLix.Views.Product
                 FontSize = 20,
                 FontFamily = Resource<string>("FontAwesomeSolid"),
                 TextColor = Color.White,
-                HorizontalOptions = LayoutOptions.Start,
+                HorizontalOptions = LayoutOptions.End,
                 FontAttributes = FontAttributes.None,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };

@@ -89,7 +89,7 @@ namespace NorraLix.Views.ServiceRequest
                 FontSize = 20,
                 FontFamily = fontAwesomeSolid,
                 TextColor = Color.White,
-                HorizontalOptions = LayoutOptions.Start,
+                HorizontalOptions = LayoutOptions.End,
                 FontAttributes = FontAttributes.None,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };

@@ -99,8 +99,14 @@ namespace NorraLix.Views.Vendor
             // Joins street, district and city as "Address District/City" so the geocoder has more
             // to match on.
             var address = $"{_currentViewModel.VendorModel.Address} {_currentViewModel.VendorModel.DistrictName}/{_currentViewModel.VendorModel.CityName}";
-            // Only the first geocoder result is used for directions.
-            var approximateLocation = (await geocoder.GetPositionsForAddressAsync(address)).FirstOrDefault();
+            // Only the first geocoder result is used for directions; with none, the map is not opened.
+            var positions = await geocoder.GetPositionsForAddressAsync(address);
+            if (!positions.Any())
+            {
+                UserDialogs.Instance.Toast("Adres haritada bulunamadı.");
+                return;
+            }
+            var approximateLocation = positions.First();
             var options = new MapLaunchOptions
             {
                 NavigationMode = NavigationMode.Driving

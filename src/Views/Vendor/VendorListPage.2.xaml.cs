@@ -100,7 +100,7 @@ namespace NorraLix.Views.Vendor
                 FontSize = 20,
                 FontFamily = fontAwesomeSolid,
                 TextColor = Color.White,
-                HorizontalOptions = LayoutOptions.Start,
+                HorizontalOptions = LayoutOptions.End,
                 FontAttributes = FontAttributes.None,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };

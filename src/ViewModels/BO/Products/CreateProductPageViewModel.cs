@@ -232,9 +232,9 @@ namespace NorraLix.ViewModels.BO.Products
                 return;
             }
 
-            // Saving needs old_price strictly above price: old 100 with price 80 passes, while 80
-            // and 80, or 70 with price 80, are rejected.
-            if (ProductModel.old_price <= ProductModel.price)
+            // An old price of 0 means no discount; otherwise the price may not exceed it: old 100
+            // with price 80 or 100 passes, while 70 with price 80 is rejected.
+            if (ProductModel.old_price != 0 && ProductModel.old_price < ProductModel.price)
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("İndirimli fiyat, ana ürün fiyatından yüksek olamaz.");
@@ -254,11 +254,12 @@ namespace NorraLix.ViewModels.BO.Products
             {
                 var imageModel = new ImageModel();
 
-                imageModel.Binary = GetImageStreamAsBytes(resource.MediaFile.GetStream());
-                imageModel.Attachment = Convert.ToBase64String(GetImageStreamAsBytes(resource.MediaFile.GetStream()));
-                // Extensions containing "jpg" get image/jpg; all others, including none, are
+                using (var stream = resource.MediaFile.GetStream())
+                    imageModel.Binary = GetImageStreamAsBytes(stream);
+                imageModel.Attachment = Convert.ToBase64String(imageModel.Binary);
+                // .jpg and .jpeg, in any case, get image/jpg; all others, including none, are
                 // labelled image/png.
-                if (Path.GetExtension(resource.MediaFile.Path).Contains("jpg"))
+                if (new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(resource.MediaFile.Path).ToLowerInvariant()))
                 {
                     imageModel.MimeType = "image/jpg";
                 }
@@ -294,15 +295,14 @@ namespace NorraLix.ViewModels.BO.Products
                 response = await serviceManager.Put<ProductRequestModel, ProductResponseModel>(request, $"{Constraints.Products}/{ProductModel.id}");
             }
 
-            if (response == null)
+            // No answer, or one with no product, hides the loading dialog and asks to try later.
+            if (response == null || !response.products.Any())
             {
                 UserDialogs.Instance.HideLoading();
                 UserDialogs.Instance.Alert("Lütfen daha sonra tekrar deneyiniz");
                 return;
             }
 
-            // An empty product list leaves the loading dialog up and the page open with no
-            // message.
             if (response.products.Any())
             {
                 UserDialogs.Instance.HideLoading();

@@ -4,6 +4,7 @@ using NorraLix.Models.Services.Response;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace NorraLix.ViewModels.BO.Products
@@ -14,7 +15,7 @@ namespace NorraLix.ViewModels.BO.Products
     /// </summary>
     public class ProductListPageViewModel:BaseViewModel
     {
-        private ObservableCollection<ProductModel> _products;
+        private ObservableCollection<ProductModel> _products = new ObservableCollection<ProductModel>();
         public ObservableCollection<ProductModel> Products
         {
             get { return _products; }
@@ -25,7 +26,7 @@ namespace NorraLix.ViewModels.BO.Products
         public ProductListPageViewModel()
         {
             LoadProducts();
-            LoadMoreItemsCommand = new Command<object>(LoadMoreItems);
+            LoadMoreItemsCommand = new Command<object>(LoadMoreItems, obj => !IsBusy);
         }
 
         public async void LoadProducts()
@@ -51,7 +52,7 @@ namespace NorraLix.ViewModels.BO.Products
             NotifyPropertyChanged("Products");
         }
 
-        public async void AddProducts(int page=0)
+        public async Task AddProducts(int page=0)
         {
             
             ServiceManager serviceManager = new ServiceManager();
@@ -73,8 +74,7 @@ namespace NorraLix.ViewModels.BO.Products
             }
             foreach (var item in __result.products)
             {
-                // Requires Products to be set already; if the first load failed this throws a
-                // NullReferenceException.
+                // Products starts empty, so a failed first load still leaves a list to add to.
                 this.Products.Add(item);
             }
             NotifyPropertyChanged("Products");
@@ -97,9 +97,9 @@ namespace NorraLix.ViewModels.BO.Products
             {
                 IsBusy = true;
                 pageNo++;
-                // AddProducts is not awaited, so IsBusy is cleared before the page arrives, and
-                // the catch cannot see errors raised inside it.
-                AddProducts(pageNo);
+                // IsBusy stays set until the page has arrived, so no second load starts meanwhile,
+                // and the catch sees errors raised inside it.
+                await AddProducts(pageNo);
 
                 IsBusy = false;
             }

@@ -178,12 +178,13 @@ namespace NorraLix.ViewModels.BO.ServiceRequest
                 {
                     var imageModel = new ImageModel();
 
-                    imageModel.Binary = ImageHelper.GetImageStreamAsBytes(resource.MediaFile.GetStream());
-                    imageModel.Attachment = Convert.ToBase64String(ImageHelper.GetImageStreamAsBytes(resource.MediaFile.GetStream()));
+                    using (var stream = resource.MediaFile.GetStream())
+                        imageModel.Binary = ImageHelper.GetImageStreamAsBytes(stream);
+                    imageModel.Attachment = Convert.ToBase64String(imageModel.Binary);
 
-                    // Extensions containing "jpg" get image/jpg; everything else is labelled
+                    // .jpg and .jpeg, in any case, get image/jpg; everything else is labelled
                     // image/png.
-                    if (Path.GetExtension(resource.MediaFile.Path).Contains("jpg"))
+                    if (new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(resource.MediaFile.Path).ToLowerInvariant()))
                     {
                         imageModel.MimeType = "image/jpg";
                     }
@@ -217,15 +218,14 @@ namespace NorraLix.ViewModels.BO.ServiceRequest
 
                 }
 
-                // On a null response the dialog is hidden but no message is shown and the page
-                // stays open.
-                if (response==null)
+                // On a null response or an empty result list the dialog is hidden but no message is
+                // shown and the page stays open.
+                if (response==null || !response.ServiceRequests.Any())
                 {
                     UserDialogs.Instance.HideLoading();
                     return;
                 }
 
-                // An empty result list leaves the loading dialog visible and the page open.
                 if (response.ServiceRequests.Any())
                 {
                     UserDialogs.Instance.HideLoading();

@@ -121,12 +121,13 @@ namespace NorraLix.ViewModels.BO.VendorSlider
             vendorPictureMappingModel.VendorId = App.CurrentCustomer.vendor_id;
 
             ImageModel imageModel = new ImageModel();
-            imageModel.Binary = ImageHelper.GetImageStreamAsBytes(MediaFile.GetStream());
-            imageModel.Attachment = Convert.ToBase64String(ImageHelper.GetImageStreamAsBytes(MediaFile.GetStream()));
+            using (var stream = MediaFile.GetStream())
+                imageModel.Binary = ImageHelper.GetImageStreamAsBytes(stream);
+            imageModel.Attachment = Convert.ToBase64String(imageModel.Binary);
 
-            // Only extensions containing "jpg" get image/jpg; every other extension, including
+            // Only .jpg and .jpeg, in any case, get image/jpg; every other extension, including
             // none, is labelled image/png.
-            if (Path.GetExtension(MediaFile.Path).Contains("jpg"))
+            if (new[] { ".jpg", ".jpeg" }.Contains(Path.GetExtension(MediaFile.Path).ToLowerInvariant()))
             {
                 imageModel.MimeType = "image/jpg";
             }

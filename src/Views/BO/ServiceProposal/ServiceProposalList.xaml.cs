@@ -23,6 +23,9 @@ namespace NorraLix.Views.BO.ServiceProposal
 
         private readonly ServiceProposalManager _serviceProposalManager;
 
+        // Set by the first loader that finds no proposals, so the page is left only once.
+        private bool _leaving;
+
         public ObservableCollection<ServiceProposalModel> ServiceProposalResponseList
         {
             get => _serviceProposalResponseList;
@@ -76,11 +79,12 @@ namespace NorraLix.Views.BO.ServiceProposal
                 return;
             }
 
-            // Both loaders take this branch independently. If both groups come back null, the
-            // alert shows twice and PopAsync is called twice, which can pop a second page off the
-            // stack.
+            // Both loaders take this branch independently; only the first to get here alerts and
+            // pops, so the page below stays.
             if (serviceProposal.ServiceProposals == null)
             {
+                if (_leaving) return;
+                _leaving = true;
                 UserDialogs.Instance.Alert("Teklif yok");
                 await Application.Current.MainPage.Navigation.PopAsync();
                 return;
@@ -108,6 +112,8 @@ namespace NorraLix.Views.BO.ServiceProposal
 
             if (serviceProposal.ServiceProposals == null)
             {
+                if (_leaving) return;
+                _leaving = true;
                 UserDialogs.Instance.Alert("Teklif yok");
                 await Application.Current.MainPage.Navigation.PopAsync();
                 return;
