@@ -17,7 +17,7 @@ namespace NorraLix.Views.BO.ServiceProposal
     {
         private ObservableCollection<ServiceProposalModel> _serviceProposalResponseList;
         
-        private ObservableCollection<ServiceProposalModel> _serviceProposalResponseList1;
+        private ObservableCollection<ServiceProposalModel> _givenServiceProposalList;
 
         private ServiceProposalModel _serviceProposalModel;
 
@@ -36,13 +36,13 @@ namespace NorraLix.Views.BO.ServiceProposal
             }
         }
         
-        public ObservableCollection<ServiceProposalModel> ServiceProposalResponseList1
+        public ObservableCollection<ServiceProposalModel> GivenServiceProposalList
         {
-            get => _serviceProposalResponseList1;
+            get => _givenServiceProposalList;
             set
             {
-                _serviceProposalResponseList1 = value;
-                OnPropertyChanged(nameof(ServiceProposalResponseList1));
+                _givenServiceProposalList = value;
+                OnPropertyChanged(nameof(GivenServiceProposalList));
             }
         }
 
@@ -61,13 +61,13 @@ namespace NorraLix.Views.BO.ServiceProposal
             InitializeComponent();
             _serviceProposalManager = new ServiceProposalManager();
             LoadServiceProposalRequestList();
-            LoadServiceProposalRequestList1();
+            LoadGivenServiceProposalList();
         }
 
         /// <summary>
         /// Runs as async void from the constructor, so any exception from GetMyProposals escapes to
         /// the synchronization context and is not caught here. This method and
-        /// LoadServiceProposalRequestList1 run concurrently, with no ordering between them.
+        /// LoadGivenServiceProposalList run concurrently, with no ordering between them.
         /// </summary>
         private async void LoadServiceProposalRequestList()
         {
@@ -98,11 +98,11 @@ namespace NorraLix.Views.BO.ServiceProposal
                     serviceProposal.ServiceProposals.OrderByDescending(x => x.Id));
         }
         
-        private async void LoadServiceProposalRequestList1()
+        private async void LoadGivenServiceProposalList()
         {
             var customerId = App.CurrentCustomer.id;
             // The second argument selects the group: 0 fills ServiceProposalResponseList and 1
-            // fills ServiceProposalResponseList1.
+            // fills GivenServiceProposalList.
             var serviceProposal = await _serviceProposalManager.GetMyProposals(customerId,1);
             if (serviceProposal == null)
             {
@@ -119,7 +119,7 @@ namespace NorraLix.Views.BO.ServiceProposal
                 return;
             }
 
-            ServiceProposalResponseList1 =
+            GivenServiceProposalList =
                 new ObservableCollection<ServiceProposalModel>(
                     serviceProposal.ServiceProposals.OrderByDescending(x => x.Id));
         }
@@ -168,7 +168,7 @@ namespace NorraLix.Views.BO.ServiceProposal
                 UserDialogs.Instance.Toast("Teklifiniz kaldırılmıştır.");
                 // The offer is removed only from the second group. The removal is skipped if the
                 // server reports failure, so the list keeps showing it.
-                ServiceProposalResponseList1.Remove(serviceProposal);
+                GivenServiceProposalList.Remove(serviceProposal);
             }
             else
             {
