@@ -335,16 +335,16 @@ namespace NorraLix.ViewModels.BO.Products
         {
             var serviceManager = new ServiceManager();
 
-            var services = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}/{productId}");
+            var response = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}/{productId}");
 
-            if (services==null)
+            if (response==null)
             {
                 return;
             }
 
-            if (services.products.Any())
+            if (response.products.Any())
             {
-                ProductModel = services.products.First();
+                ProductModel = response.products.First();
                 IsNewProduct = false;
 
                 if (ProductModel == null)

@@ -38,8 +38,8 @@ namespace NorraLix.ViewModels.BO.Products
             pageNo = 1;
             // The first request sends no page parameter; later pages start counting from 2 in
             // LoadMoreItems.
-            ProductResponseModel __result = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}");
-            if (__result == null)
+            ProductResponseModel response = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}");
+            if (response == null)
             {
                 IsBusy = false;
                 Acr.UserDialogs.UserDialogs.Instance.Alert("Ürünler Yüklenemedi");
@@ -47,7 +47,7 @@ namespace NorraLix.ViewModels.BO.Products
             }
             // Ordering by descending id puts the newest products first; pages appended later are
             // added as they arrive, unsorted.
-            this.Products = new ObservableCollection<ProductModel>(__result.products.OrderByDescending(x => x.id));
+            this.Products = new ObservableCollection<ProductModel>(response.products.OrderByDescending(x => x.id));
             IsBusy = false;
             NotifyPropertyChanged("Products");
         }
@@ -57,8 +57,8 @@ namespace NorraLix.ViewModels.BO.Products
             
             ServiceManager serviceManager = new ServiceManager();
             
-            ProductResponseModel __result = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}&page={page}");
-            if (__result == null)
+            ProductResponseModel response = await serviceManager.Get<ProductResponseModel>($"{Constraints.Products}?vendorId={App.CurrentCustomer?.vendor_id}&page={page}");
+            if (response == null)
             {
                 // Steps the counter back so the next scroll asks for the same page again instead
                 // of skipping it.
@@ -66,13 +66,13 @@ namespace NorraLix.ViewModels.BO.Products
                 Acr.UserDialogs.UserDialogs.Instance.Alert("Ürünler Yüklenemedi");
                 return;
             }
-            if (!__result.products.Any())
+            if (!response.products.Any())
             {
                 // An empty page means the end of the list; stepping back keeps later scrolls
                 // asking for the next page rather than counting past it.
                 pageNo--;
             }
-            foreach (var item in __result.products)
+            foreach (var item in response.products)
             {
                 // Products starts empty, so a failed first load still leaves a list to add to.
                 this.Products.Add(item);

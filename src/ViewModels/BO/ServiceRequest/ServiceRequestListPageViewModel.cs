@@ -44,20 +44,20 @@ namespace NorraLix.ViewModels.BO.ServiceRequest
                 return;
             }
 
-            ServiceRequestResponseModel serviceRequestItem = await GetServiceRequestByVendorId(App.CurrentCustomer.vendor_id);
+            ServiceRequestResponseModel response = await GetServiceRequestByVendorId(App.CurrentCustomer.vendor_id);
 
-            if (serviceRequestItem==null)
+            if (response==null)
             {
                 IsBusy = false;
                 UserDialogs.Instance.Alert("Lütfen daha sonra tekrar deneyiniz...");
                 return;
             }
 
-            if (serviceRequestItem.ServiceRequests != null)
+            if (response.ServiceRequests != null)
             {
                 // Sorted by CreatedDate descending; since saves reset CreatedDate, an edited
                 // request moves to the top.
-                ServiceRequestList = new ObservableCollection<ServiceRequestModel>(serviceRequestItem.ServiceRequests?.OrderByDescending(x => x.CreatedDate));
+                ServiceRequestList = new ObservableCollection<ServiceRequestModel>(response.ServiceRequests?.OrderByDescending(x => x.CreatedDate));
             }
 
             IsBusy = false;

@@ -33,9 +33,9 @@ namespace NorraLix.Views.BO.ServiceRequest
 			// CommandParameter.
 			var gesture = (TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0];
 
-			Category _category = gesture.CommandParameter as Category;
+			Category category = gesture.CommandParameter as Category;
 			// Zero subcategories means a final choice; otherwise another picker level is pushed.
-			if (await _currentViewModel.GetCategoriesCount(_category.id) == 0)
+			if (await _currentViewModel.GetCategoriesCount(category.id) == 0)
 			{
 				List<Page> pages = new List<Page>();
 
@@ -61,10 +61,10 @@ namespace NorraLix.Views.BO.ServiceRequest
 
 				await Navigation.PopAsync();
 				// Sent after popping so the form, now on top, receives the chosen category.
-				MessagingCenter.Send<Category>(_category, "Category");
+				MessagingCenter.Send<Category>(category, "Category");
 			}
 			else
-				await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestCategorySelectPage(_category.id));
+				await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestCategorySelectPage(category.id));
 		}
 	}
 }

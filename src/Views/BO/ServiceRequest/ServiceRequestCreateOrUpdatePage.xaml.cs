@@ -84,8 +84,8 @@ namespace NorraLix.Views.BO.ServiceRequest
         private async void RemoveUploadedPicture(object sender, EventArgs e)
         {
             var tapped = sender as Syncfusion.XForms.Border.SfBorder;
-            var getTapGesture = tapped.GestureRecognizers[0] as TapGestureRecognizer;
-            var uploadedImage = getTapGesture.CommandParameter as ImageModel;
+            var tapGesture = tapped.GestureRecognizers[0] as TapGestureRecognizer;
+            var uploadedImage = tapGesture.CommandParameter as ImageModel;
             if (uploadedImage != null)
             {
                 var confirmDialog = await UserDialogs.Instance.ConfirmAsync("Emin misiniz?", "Uyarı", "Evet",
@@ -150,8 +150,8 @@ namespace NorraLix.Views.BO.ServiceRequest
         private void RemoveNotUploadedPicture(object sender, EventArgs e)
         {
             var tapped = sender as Syncfusion.XForms.Border.SfBorder;
-            var getTapGesture = tapped.GestureRecognizers[0] as TapGestureRecognizer;
-            var notUploadedImage = getTapGesture.CommandParameter as TicketImage;
+            var tapGesture = tapped.GestureRecognizers[0] as TapGestureRecognizer;
+            var notUploadedImage = tapGesture.CommandParameter as TicketImage;
             _currentViewModel.Resources.Remove(notUploadedImage);
             _currentViewModel.NotifyPropertyChanged(nameof(Resources));
         }

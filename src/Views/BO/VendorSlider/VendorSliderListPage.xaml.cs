@@ -31,8 +31,8 @@ namespace NorraLix.Views.BO.VendorSlider
             // The cast assumes the sender is the item's Label and that its first gesture
             // recognizer is the one in the item template carrying the bound item as
             // CommandParameter; reordering recognizers in XAML breaks this.
-            var _tappedItem = (TapGestureRecognizer)((Label)sender).GestureRecognizers[0];
-            var model = _tappedItem.CommandParameter as Models.Response.VendorPictureMappingModel;
+            var tapGesture = (TapGestureRecognizer)((Label)sender).GestureRecognizers[0];
+            var model = tapGesture.CommandParameter as Models.Response.VendorPictureMappingModel;
             // A tap on an item whose binding is not yet a picture model is ignored.
             if (model == null)
             {
