@@ -241,7 +241,6 @@ namespace NorraLix.ViewModels.BO.Products
                 return;
             }
 
-            ProductModel.published = ProductModel.published;
             // The vendor always comes from the signed-in customer, whatever the loaded product
             // held.
             ProductModel.vendor_id = App.CurrentCustomer.vendor_id;
