@@ -6,9 +6,9 @@ using Xamarin.Forms.Xaml;
 namespace NorraLix.Templates
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HeaderBarPopupTemplatexaml : ContentView
+    public partial class HeaderBarPopupTemplate : ContentView
     {
-        public HeaderBarPopupTemplatexaml()
+        public HeaderBarPopupTemplate()
         {
             InitializeComponent();
         }
