@@ -168,7 +168,7 @@ namespace NorraLix.ViewModels
                 return App.CurrentVendor;
             }
         }
-        public CustomerModel CurrrentCustomer
+        public CustomerModel CurrentCustomer
         {
             get
             {
