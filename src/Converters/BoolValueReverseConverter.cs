@@ -7,8 +7,8 @@ namespace NorraLix.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFile = (bool)value;
-            if (mediaFile)
+            var boolValue = (bool)value;
+            if (boolValue)
             {
                 return false;
             }

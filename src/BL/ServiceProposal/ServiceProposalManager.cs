@@ -70,8 +70,8 @@ namespace NorraLix.BL.ServiceProposal
 
         public async Task<bool> DeleteProposalById(int id)
         {
-            var _serviceManager = new ServiceManager();
-            var client = _serviceManager.GetClient();
+            var serviceManager = new ServiceManager();
+            var client = serviceManager.GetClient();
             var response = await client.DeleteAsync(string.Format("{0}{1}/{2}", Constraints.BaseUrl, Constraints.DeleteServiceProposal, id));
 
             if (response.StatusCode == HttpStatusCode.OK)

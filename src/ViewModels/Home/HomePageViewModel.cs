@@ -147,11 +147,11 @@ namespace NorraLix.ViewModels.Home
             ServiceManager manager = new ServiceManager();
             UserDialogs.Instance.ShowLoading();
             var random = new Random();
-            var d1 = random.Next(1, 5);
+            var page = random.Next(1, 5);
             ServiceManager newManager = new ServiceManager();
             var subUrl = Constraints.Products;
             subUrl += subUrl.Contains("?") ? $"&PublishedStatus=published" : $"?PublishedStatus=published";
-            subUrl += subUrl.Contains("?") ? $"&page={d1}" : $"?page={d1}";
+            subUrl += subUrl.Contains("?") ? $"&page={page}" : $"?page={page}";
             subUrl += subUrl.Contains("?") ? $"&limit={6}" : $"?limit={6}";
             var productResult = await newManager.Get<ProductResponseModel>(subUrl);
             if (productResult == null)

@@ -171,10 +171,10 @@ namespace NorraLix.Views.Home
 
         private async void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e)
         {
-            StackLayout xd = (StackLayout)sender;
+            StackLayout swipedLayout = (StackLayout)sender;
             // Bounces the swiped item 100 units down and back, 100 ms each way.
-            await xd.TranslateTo(0, 100, 100, Easing.BounceOut);
-            await xd.TranslateTo(0, 0, 100, Easing.BounceOut);
+            await swipedLayout.TranslateTo(0, 100, 100, Easing.BounceOut);
+            await swipedLayout.TranslateTo(0, 0, 100, Easing.BounceOut);
         }
 
         private async void PanGestureRecognizer_PanUpdated(object sender, PanUpdatedEventArgs e)
