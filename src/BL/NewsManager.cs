@@ -17,8 +17,7 @@ namespace NorraLix.BL
         public async Task<NewsResponseModel> GetNews()
         {
             var serviceManager = new ServiceManager();
-            var response = await serviceManager.Get<NewsResponseModel>(Constraints.News ?? "");
-            return response;
+            return await serviceManager.Get<NewsResponseModel>(Constraints.News ?? "");
         }
     }
 }

@@ -10,8 +10,7 @@ namespace NorraLix.BL
 
         internal async Task<VendorResponseModel> GetVendorById(int id)
         {
-            var response = await _serviceManager.Get<VendorResponseModel>(string.Format(Constraints.Vendors, id));
-            return response;
+            return await _serviceManager.Get<VendorResponseModel>(string.Format(Constraints.Vendors, id));
         }
 
         #endregion Internal Methods
@@ -38,8 +37,7 @@ namespace NorraLix.BL
             }
 
             var serviceManager = new ServiceManager();
-            var response = await serviceManager.Get<VendorResponseModel>(url);
-            return response;
+            return await serviceManager.Get<VendorResponseModel>(url);
         }
 
         #endregion Public Methods

@@ -38,9 +38,7 @@ namespace NorraLix.Helpers
 
                     if (response.IsSuccessStatusCode)
                     {
-                        var obj = JsonConvert.DeserializeObject<T>(json);
-
-                        return obj;
+                        return JsonConvert.DeserializeObject<T>(json);
                     }
 
                     return default(T);

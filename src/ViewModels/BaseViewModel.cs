@@ -88,11 +88,6 @@ namespace NorraLix.ViewModels
         }
         static void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
-            var toastConfig = new ToastConfig("Lütfen bağlantınızı kontrol ediniz.");
-            toastConfig.SetBackgroundColor(System.Drawing.Color.FromName("#a94442"));
-            toastConfig.SetMessageTextColor(Xamarin.Forms.Color.White);
-
-
             // Any state other than full Internet access, including Local or ConstrainedInternet,
             // counts as disconnected.
             if (e.NetworkAccess != NetworkAccess.Internet)
@@ -239,7 +234,7 @@ namespace NorraLix.ViewModels
             try
             {
                 using WebClient wc = new WebClient();
-                byte[] bytes = wc.DownloadData(Constraints.BaseUrl);
+                wc.DownloadData(Constraints.BaseUrl);
                 output = true;
             }
             catch

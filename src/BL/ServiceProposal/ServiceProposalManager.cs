@@ -30,8 +30,7 @@ namespace NorraLix.BL.ServiceProposal
 
         public async Task<ServiceProposalResponseModel> CreateProposal(ServiceProposalRequestModel serviceProposalModel)
         {
-            var response = await _serviceManager.Post<ServiceProposalRequestModel, ServiceProposalResponseModel>(serviceProposalModel, Constraints.CreateServiceProposal);
-            return response;
+            return await _serviceManager.Post<ServiceProposalRequestModel, ServiceProposalResponseModel>(serviceProposalModel, Constraints.CreateServiceProposal);
         }
 
         public async Task<ServiceProposalResponseModel> GetProposals(int? serviceRequestId = 0, int? vendorId = 0, int? customerId = 0)
@@ -53,8 +52,7 @@ namespace NorraLix.BL.ServiceProposal
             }
 
             var serviceManager = new ServiceManager();
-            var response = await serviceManager.Get<ServiceProposalResponseModel>(url);
-            return response;
+            return await serviceManager.Get<ServiceProposalResponseModel>(url);
         }
 
         public async Task<ServiceProposalResponseModel> GetMyProposals(int customerId = 0, int direction = 0)
@@ -64,8 +62,7 @@ namespace NorraLix.BL.ServiceProposal
             url += url.Contains("?") ? string.Format("&direction={0}", direction) : string.Format("?direction={0}", direction);
 
             var serviceManager = new ServiceManager();
-            var response = await serviceManager.Get<ServiceProposalResponseModel>(url);
-            return response;
+            return await serviceManager.Get<ServiceProposalResponseModel>(url);
         }
 
         public async Task<bool> DeleteProposalById(int id)

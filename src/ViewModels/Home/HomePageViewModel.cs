@@ -144,16 +144,15 @@ namespace NorraLix.ViewModels.Home
         public async void LoadProducts()
         {
 
-            ServiceManager manager = new ServiceManager();
             UserDialogs.Instance.ShowLoading();
             var random = new Random();
             var page = random.Next(1, 5);
-            ServiceManager newManager = new ServiceManager();
+            ServiceManager manager = new ServiceManager();
             var subUrl = Constraints.Products;
             subUrl += subUrl.Contains("?") ? $"&PublishedStatus=published" : $"?PublishedStatus=published";
             subUrl += subUrl.Contains("?") ? $"&page={page}" : $"?page={page}";
             subUrl += subUrl.Contains("?") ? $"&limit={6}" : $"?limit={6}";
-            var productResult = await newManager.Get<ProductResponseModel>(subUrl);
+            var productResult = await manager.Get<ProductResponseModel>(subUrl);
             if (productResult == null)
             {
                 IsBusy = false;
