@@ -1,5 +1,5 @@
 // Stand-in for the Syncfusion.SfComboBox.XForms assembly, written from the app's callers in src/:
-// Views/Vendor/VendorDetailPage.2.xaml.cs imports the namespace Syncfusion.SfComboBox.XForms and names no type from it.
+// Views/Vendor/VendorDetailPage.CarouselTemplate.cs imports the namespace Syncfusion.SfComboBox.XForms and names no type from it.
 namespace Syncfusion.SfComboBox.XForms
 {
     /// <summary>Gives the imported namespace a type; nothing uses it.</summary>
