@@ -21,14 +21,14 @@ namespace NorraLix.ViewModels.Account
         private string _jobDescription;
         private string _address;
         private string _cityName;
-        private string _discritName;
+        private string _districtName;
         private int _selectedCityId;
         private VendorModel _vendorModel;
         private CityModel _selectedCity;
         private DistrictModel _selectedDistrict;
         private ObservableCollection<DistrictModel> _districts;
         private ObservableCollection<CityModel> _cities;
-        private bool _visibleDiscrict;
+        private bool _visibleDistrict;
 
         public string FirmName
         {
@@ -62,8 +62,8 @@ namespace NorraLix.ViewModels.Account
 
         public string DistrictName
         {
-            get { return _discritName; }
-            set { _discritName = value; NotifyPropertyChanged("DistrictName"); }
+            get { return _districtName; }
+            set { _districtName = value; NotifyPropertyChanged("DistrictName"); }
         }
 
         public int SelectedCityId
@@ -144,11 +144,11 @@ namespace NorraLix.ViewModels.Account
         {
             get
             {
-                return _visibleDiscrict;
+                return _visibleDistrict;
             }
             set
             {
-                _visibleDiscrict = value;
+                _visibleDistrict = value;
                 NotifyPropertyChanged("VisibleDistrict");
             }
         }
@@ -171,30 +171,30 @@ namespace NorraLix.ViewModels.Account
         {
             ServiceManager serviceManager = new ServiceManager();
             
-            VendorResponseModel __result = await serviceManager.Get<VendorResponseModel>(string.Format(Constraints.Vendors, App.CurrentCustomer?.vendor_id));
-            if (__result == null)
+            VendorResponseModel result = await serviceManager.Get<VendorResponseModel>(string.Format(Constraints.Vendors, App.CurrentCustomer?.vendor_id));
+            if (result == null)
             {
                 return;
             }
-            if (__result.Vendors.Any())
+            if (result.Vendors.Any())
             {
                 // Only the first vendor is used; on an empty list or a failed request VendorModel
                 // stays the blank instance made in the constructor.
-                VendorModel = __result.Vendors.First();
+                VendorModel = result.Vendors.First();
             }
         }
 
         async Task LoadCities()
         {
             ServiceManager serviceManager = new ServiceManager();
-            CityResponseModel __result = await serviceManager.Get<CityResponseModel>(Constraints.Cities);
-            if (__result == null)
+            CityResponseModel result = await serviceManager.Get<CityResponseModel>(Constraints.Cities);
+            if (result == null)
             {
                 return;
             }
-            if (__result.Cities.Any())
+            if (result.Cities.Any())
             {
-                Cities = new ObservableCollection<CityModel>(__result.Cities);
+                Cities = new ObservableCollection<CityModel>(result.Cities);
             }
         }
 
@@ -209,14 +209,14 @@ namespace NorraLix.ViewModels.Account
             SelectedDistrict = null;
             ServiceManager serviceManager = new ServiceManager();
             
-            DistrictResponseModel __result = await serviceManager.Get<DistrictResponseModel>(string.Format(Constraints.Districts, SelectedCity.Id));
-            if (__result == null)
+            DistrictResponseModel result = await serviceManager.Get<DistrictResponseModel>(string.Format(Constraints.Districts, SelectedCity.Id));
+            if (result == null)
             {
                 return;
             }
-            if (__result.Districts.Any())
+            if (result.Districts.Any())
             {
-                Districts = new ObservableCollection<DistrictModel>(__result.Districts);
+                Districts = new ObservableCollection<DistrictModel>(result.Districts);
                 VisibleDistrict = true;
                 // Preselects the vendor's saved district if the new city contains it; otherwise
                 // nothing is selected.
@@ -293,38 +293,38 @@ namespace NorraLix.ViewModels.Account
             if (App.CurrentCustomer.vendor_id != 0)
             {
                 vendorModel.Id = App.CurrentCustomer.vendor_id;
-                VendorResponseModel __result = await serviceManager.Put<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
-                if (__result == null || !__result.Vendors.Any())
+                VendorResponseModel result = await serviceManager.Put<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
+                if (result == null || !result.Vendors.Any())
                 {
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     return;
                 }
-                if (__result != null)
+                if (result != null)
                 {
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                    App.CurrentCustomer.vendor_id = __result.Vendors.FirstOrDefault().Id;
-                    App.CurrentVendor = __result.Vendors.FirstOrDefault();
+                    App.CurrentCustomer.vendor_id = result.Vendors.FirstOrDefault().Id;
+                    App.CurrentVendor = result.Vendors.FirstOrDefault();
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.Alert("Bilgileriniz Güncellendi.");
                 }
             }
             else
             {
-                VendorResponseModel __result = await serviceManager.Post<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
-                if (__result == null || !__result.Vendors.Any())
+                VendorResponseModel result = await serviceManager.Post<VendorModel, VendorResponseModel>(vendorModel, Constraints.ApplyVendor);
+                if (result == null || !result.Vendors.Any())
                 {
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     Acr.UserDialogs.UserDialogs.Instance.Alert("Lütfen bağlantınızı kontrol ediniz.");
                     return;
                 }
-                if (__result != null)
+                if (result != null)
                 {
                     // The id returned here is stored so the next save updates the record instead
                     // of creating another.
-                    App.CurrentCustomer.vendor_id = __result.Vendors.FirstOrDefault().Id;
-                    App.CurrentVendor = __result.Vendors.FirstOrDefault();
+                    App.CurrentCustomer.vendor_id = result.Vendors.FirstOrDefault().Id;
+                    App.CurrentVendor = result.Vendors.FirstOrDefault();
                     IsBusy = false;
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     Acr.UserDialogs.UserDialogs.Instance.Alert("Bilgileriniz Kaydedildi.");
