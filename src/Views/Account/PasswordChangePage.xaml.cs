@@ -77,9 +77,9 @@ namespace NorraLix.Views.Account
             // leave the loading overlay up.
             CustomerPasswordModel.CustomerId = App.CurrentCustomer.id;
 
-            var oBj = new CustomerPasswordRequestModel();
-            oBj.CustomerPassword = CustomerPasswordModel;
-            var result = await _customerManager.ChangePassword(oBj);
+            var request = new CustomerPasswordRequestModel();
+            request.CustomerPassword = CustomerPasswordModel;
+            var result = await _customerManager.ChangePassword(request);
 
             if (result)
             {

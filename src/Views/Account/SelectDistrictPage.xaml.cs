@@ -38,11 +38,11 @@ namespace NorraLix.Views.Account {
         void Tapped_DistrictSelect(object sender,EventArgs e) {
             StackLayout current = (StackLayout)sender;
             var recognizer = (TapGestureRecognizer)current.GestureRecognizers[0];
-            DistrictModel District = recognizer.CommandParameter as DistrictModel;
+            DistrictModel district = recognizer.CommandParameter as DistrictModel;
 
             // Sending before the pop means subscribers run while this page is still shown; the pop
             // is not awaited.
-            MessagingCenter.Send(this,"District",District);
+            MessagingCenter.Send(this,"District",district);
             Application.Current.MainPage.Navigation.PopAsync();
         }
     }

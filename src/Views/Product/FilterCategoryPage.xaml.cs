@@ -72,21 +72,21 @@ namespace NorraLix.Views.Product
         /// </summary>
         private async Task ToProductListPageBack()
         {
-            List<Page> CoPyToremovePageList = new List<Page>();
-            List<Page> NavStack = Navigation.NavigationStack.Reverse().ToList();
+            List<Page> pagesToRemove = new List<Page>();
+            List<Page> navigationStack = Navigation.NavigationStack.Reverse().ToList();
             // Index 0 after reversing is this page; it is skipped here because the final PopAsync
             // removes it.
-            NavStack.RemoveAt(0);
-            foreach (var page in NavStack)
+            navigationStack.RemoveAt(0);
+            foreach (var page in navigationStack)
             {
                 if (page is ProductListPage)
                 {
                     break;
                 }
-                CoPyToremovePageList.Add(page);
+                pagesToRemove.Add(page);
             }
 
-            foreach (var page in CoPyToremovePageList)
+            foreach (var page in pagesToRemove)
             {
                 Navigation.RemovePage(page);
             }

@@ -20,14 +20,14 @@ namespace NorraLix.Views.ServiceRequest
             // The tapped element is the outer SfBorder of the item template; its only gesture
             // recognizer carries the bound Category as CommandParameter, so the cast chain depends
             // on that XAML layout.
-            NorraLix.Models.Services.Category MainCategory =
+            NorraLix.Models.Services.Category mainCategory =
                 (((sender as Syncfusion.XForms.Border.SfBorder).GestureRecognizers[0] as TapGestureRecognizer).CommandParameter
                     as NorraLix.Models.Services.Category);
             // A fresh wizard model is created on every tap, so choosing a category discards any
             // state from an earlier request.
             App.ServiceRequestWizardModel = new ServiceRequestWizardModel();
-            App.ServiceRequestWizardModel.MainCategory = MainCategory;
-            App.ServiceRequestWizardModel.MainCategoryId = MainCategory.id;
+            App.ServiceRequestWizardModel.MainCategory = mainCategory;
+            App.ServiceRequestWizardModel.MainCategoryId = mainCategory.id;
             Application.Current.MainPage.Navigation.PushAsync(new CreateServiceRequestStep2());
         }
         protected override void OnAppearing()

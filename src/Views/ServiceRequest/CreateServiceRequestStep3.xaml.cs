@@ -115,14 +115,14 @@ namespace NorraLix.Views.ServiceRequest
         {
             // Taps come only from thumbnail borders; the border is disabled while the popup is
             // pushed so a double tap opens one popup, not two.
-            var sender_ = (SfBorder) sender;
-            sender_.IsEnabled = false;
+            var border = (SfBorder) sender;
+            border.IsEnabled = false;
             // The tapped item is read from the first recognizer's CommandParameter, which the
             // template binds to the row's TicketImage.
-            var sender1 = ((TapGestureRecognizer) sender_.GestureRecognizers[0]).CommandParameter as TicketImage;
+            var ticketImage = ((TapGestureRecognizer) border.GestureRecognizers[0]).CommandParameter as TicketImage;
             await Application.Current.MainPage.Navigation.PushModalAsync(
-                new ImagePopup(sender1));
-            sender_.IsEnabled = true;
+                new ImagePopup(ticketImage));
+            border.IsEnabled = true;
         }
     }
 }

@@ -30,14 +30,14 @@ namespace NorraLix.Views.ServiceRequest
 
         async void Tapped_CategorySelect(object sender, EventArgs e)
         {
-            StackLayout l = (StackLayout)sender;
+            StackLayout layout = (StackLayout)sender;
             // The tapped item is read from the first gesture recognizer's CommandParameter, so the
             // item template must keep its TapGestureRecognizer at index 0.
-            TapGestureRecognizer t = (TapGestureRecognizer)l.GestureRecognizers[0];
-            Category category = t.CommandParameter as Category;
-            int val = await _currentViewModel.GetCategoriesCount(category.id);
+            TapGestureRecognizer tapGesture = (TapGestureRecognizer)layout.GestureRecognizers[0];
+            Category category = tapGesture.CommandParameter as Category;
+            int subCategoryCount = await _currentViewModel.GetCategoriesCount(category.id);
 
-            if (val != 0)
+            if (subCategoryCount != 0)
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new FilterCategoryPage(category), false);
             }
@@ -53,7 +53,7 @@ namespace NorraLix.Views.ServiceRequest
 
         private async System.Threading.Tasks.Task ToProductListPageBack()
         {
-            var l = new System.Collections.Generic.List<Page>();
+            var pagesToRemove = new System.Collections.Generic.List<Page>();
             // Walks from the top of the stack down and marks every page above
             // ServiceRequestListPage for removal, then pops the last one with animation. If no
             // ServiceRequestListPage is on the stack, every page below the top is removed.
@@ -68,10 +68,10 @@ namespace NorraLix.Views.ServiceRequest
                     break;
                 }
 
-                l.Add(item);
+                pagesToRemove.Add(item);
             }
 
-            foreach (var item in l)
+            foreach (var item in pagesToRemove)
             {
                 Navigation.RemovePage(item);
             }

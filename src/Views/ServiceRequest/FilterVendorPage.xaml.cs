@@ -20,8 +20,8 @@ namespace NorraLix.Views.ServiceRequest
         }
         private async void Tapped_VendorSelect(object sender, System.EventArgs e)
         {
-            var s = (TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0];
-            var vendor = s.CommandParameter as VendorModel;
+            var tapGesture = (TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0];
+            var vendor = tapGesture.CommandParameter as VendorModel;
             if (vendor == null) return;
             // The page is popped before the send, so the choice reaches the page that opened it
             // once that page is back on top.

@@ -100,12 +100,12 @@ namespace NorraLix.Views.ServiceRequest
             }
             else
             {
-                ServiceRequestModel s = serviceRequestModel as ServiceRequestModel;
-                if (string.IsNullOrEmpty(s.ServiceRequestNo))
+                ServiceRequestModel serviceRequest = serviceRequestModel as ServiceRequestModel;
+                if (string.IsNullOrEmpty(serviceRequest.ServiceRequestNo))
                 {
                     return false;
                 }
-                else if (s.ServiceRequestNo.Contains(searchBar.Text))
+                else if (serviceRequest.ServiceRequestNo.Contains(searchBar.Text))
                 {
                     return true;
                 }
@@ -120,11 +120,11 @@ namespace NorraLix.Views.ServiceRequest
             // detail pages.
             control.IsEnabled = false;
             GestureRecognizer gestureRecognizer = control.GestureRecognizers[0] as GestureRecognizer;
-            var tapGestureRecornizer = (TapGestureRecognizer)gestureRecognizer;
+            var tapGestureRecognizer = (TapGestureRecognizer)gestureRecognizer;
             // The tapped row's model is carried as the CommandParameter of the grid's first
             // gesture recognizer, which must be a TapGestureRecognizer or the cast throws.
-            NorraLix.Models.Services.ServiceRequestModel s = tapGestureRecornizer.CommandParameter as NorraLix.Models.Services.ServiceRequestModel;
-            await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(s));
+            NorraLix.Models.Services.ServiceRequestModel serviceRequest = tapGestureRecognizer.CommandParameter as NorraLix.Models.Services.ServiceRequestModel;
+            await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(serviceRequest));
             control.IsEnabled = true;
         }
 

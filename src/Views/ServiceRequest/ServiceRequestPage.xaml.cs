@@ -34,11 +34,11 @@ namespace NorraLix.Views.ServiceRequest
         private async void Tapped_ListviewItem(object sender, EventArgs e)
         {
             Vibration.Vibrate(150);
-            var steckleyOut = sender as StackLayout;
+            var stackLayout = sender as StackLayout;
             // The tap handler is attached to the StackLayout, so the category travels as the first
             // recognizer's CommandParameter; the cast throws if that recognizer is not a
             // TapGestureRecognizer.
-            var tap = (TapGestureRecognizer)steckleyOut.GestureRecognizers[0];
+            var tap = (TapGestureRecognizer)stackLayout.GestureRecognizers[0];
             var seciliCategory = tap.CommandParameter as Category;
 
             await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestListPage(seciliCategory.id,0));

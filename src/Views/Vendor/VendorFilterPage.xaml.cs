@@ -19,19 +19,19 @@ namespace NorraLix.Views.Vendor
         private void Tapped_ItemSelect(object sender, EventArgs e)
         {
             // The row is disabled during handling so a quick double tap does not send twice.
-            var result = (StackLayout)sender;
-            result.IsEnabled = false;
+            var row = (StackLayout)sender;
+            row.IsEnabled = false;
             // Reads the tapped row's item from its first gesture recognizer, so the template's
             // TapGestureRecognizer must stay first and bound to the item.
-            var command = ((SelectListItemModel)((TapGestureRecognizer)result.GestureRecognizers[0]).CommandParameter);
+            var selectedItem = ((SelectListItemModel)((TapGestureRecognizer)row.GestureRecognizers[0]).CommandParameter);
 
-            if (command != null)
+            if (selectedItem != null)
             {
-                MessagingCenter.Send(this, "SelectedItemModel", command);
+                MessagingCenter.Send(this, "SelectedItemModel", selectedItem);
                 Application.Current.MainPage.Navigation.PopAsync();
-                result.IsEnabled = true;
+                row.IsEnabled = true;
             }
-            result.IsEnabled = true;
+            row.IsEnabled = true;
         }
 
         private void Tapped_SelectAll(object sender, EventArgs e)

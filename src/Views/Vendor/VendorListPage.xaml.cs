@@ -194,19 +194,19 @@ namespace NorraLix.Views.Vendor
         /// </summary>
         private async void ListviewItemTapped(object sender, EventArgs e)
         {
-            StackLayout sfBorderControl = (StackLayout) sender;
+            StackLayout control = (StackLayout) sender;
 
-            sfBorderControl.IsEnabled = false;
+            control.IsEnabled = false;
             
             // Expects the first gesture recognizer on the layout to be the TapGestureRecognizer
             // that carries the vendor as its CommandParameter.
-            var model = ((TapGestureRecognizer) sfBorderControl.GestureRecognizers[0])
+            var model = ((TapGestureRecognizer) control.GestureRecognizers[0])
                 .CommandParameter as NorraLix.Models.Services.VendorModel;
             
             await  Application.Current.MainPage.Navigation.PushAsync(
                 new VendorDetailPage(model.Id));
             
-            sfBorderControl.IsEnabled = true;
+            control.IsEnabled = true;
         }
 
         private async void BackToPreviousPage(object sender, EventArgs e)
