@@ -113,7 +113,7 @@ namespace NorraLix.ViewModels.Forms
 
         }
 
-        public async Task SingUp()
+        public async Task SignUp()
         {
 
 

@@ -32,14 +32,14 @@ namespace NorraLix.Views.Forms
         private async void Clicked_Signup(object sender, EventArgs e)
         {
             var control = (Syncfusion.XForms.Buttons.SfButton)sender;
-            // Disabling the button until SingUp finishes blocks a second sign-up from repeated
+            // Disabling the button until SignUp finishes blocks a second sign-up from repeated
             // taps.
             control.IsEnabled = false;
 
             Vibration.Vibrate(150);
-            await _currentViewModel.SingUp();
+            await _currentViewModel.SignUp();
 
-            // Skipped if SingUp throws, leaving the button disabled.
+            // Skipped if SignUp throws, leaving the button disabled.
             control.IsEnabled = true;
         }
 
