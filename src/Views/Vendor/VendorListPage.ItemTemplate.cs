@@ -29,10 +29,10 @@ namespace NorraLix.Views.Vendor
             // Color takes channels from 0 to 1, so these doubles are fractions of 255 rather than
             // byte values. The name is capped at two lines so long names cannot push the card past
             // its fixed height.
-            var nameLabel = new Label{VerticalOptions=LayoutOptions.Start,VerticalTextAlignment=TextAlignment.Center,  Style = (Style)App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string)(OnPlatform<string>) App.Current.Resources["Roboto-Medium"], MaxLines = 2, FontAttributes = FontAttributes.Bold, TextColor=new Color(0.1764705926179886, 0.48235294222831726, 0.6784313917160034, 1),HorizontalOptions=LayoutOptions.FillAndExpand};
+            var nameLabel = new Label{VerticalOptions=LayoutOptions.Start,VerticalTextAlignment=TextAlignment.Center,  Style = (Style)App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (OnPlatform<string>)App.Current.Resources["Roboto-Medium"], MaxLines = 2, FontAttributes = FontAttributes.Bold, TextColor=new Color(0.1764705926179886, 0.48235294222831726, 0.6784313917160034, 1),HorizontalOptions=LayoutOptions.FillAndExpand};
             nameLabel.SetBinding(Label.TextProperty, new Binding("Name"));
 
-            var categoryLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1), VerticalTextAlignment=TextAlignment.Center, Style = (Style) App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (string)(OnPlatform<string>) App.Current.Resources["Roboto-Medium"]};
+            var categoryLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1), VerticalTextAlignment=TextAlignment.Center, Style = (Style) App.Current.Resources["LabelStyle"], HorizontalTextAlignment=TextAlignment.Start, FontFamily = (OnPlatform<string>)App.Current.Resources["Roboto-Medium"]};
             categoryLabel.SetBinding(Label.TextProperty, new Binding("CategoryName"));
 
             var cityLabel = new Label{ TextColor=new Color(0.7215686440467834, 0.5921568870544434, 0.5333333611488342, 1)};
@@ -113,7 +113,7 @@ namespace NorraLix.Views.Vendor
                            Text="\uF2BD",
                            FontSize=40,
                            Margin=new Thickness(0),
-                           FontFamily = (string)(OnPlatform<string>) App.Current.Resources["FontAwesomeSolid"],
+                           FontFamily = (OnPlatform<string>)App.Current.Resources["FontAwesomeSolid"],
                            TextColor=new Color(0.2705882489681244, 0.3529411852359772, 0.4901960790157318, 1),
                            HorizontalOptions=LayoutOptions.CenterAndExpand,
                            FontAttributes = FontAttributes.None,
@@ -132,7 +132,7 @@ namespace NorraLix.Views.Vendor
                         Text="\uF054",
                         HorizontalTextAlignment = TextAlignment.Center,
                            FontSize = 15,
-                           FontFamily = (string)(OnPlatform<string>) App.Current.Resources["FontAwesomeSolid"],
+                           FontFamily = (OnPlatform<string>)App.Current.Resources["FontAwesomeSolid"],
                            TextColor=new Color(0.2705882489681244, 0.3529411852359772, 0.4901960790157318, 1),
                            HorizontalOptions=LayoutOptions.EndAndExpand,
                         FontAttributes = FontAttributes.None,

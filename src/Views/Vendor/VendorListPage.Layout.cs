@@ -31,8 +31,8 @@ namespace NorraLix.Views.Vendor
         /// </summary>
         private void InitializeComponent()
         {
-            var fontAwesomeSolid = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeSolid"];
-            var robotoBold = (string)(OnPlatform<string>)Application.Current.Resources["Roboto-Bold"];
+            var fontAwesomeSolid = (OnPlatform<string>)Application.Current.Resources["FontAwesomeSolid"];
+            var robotoBold = (OnPlatform<string>)Application.Current.Resources["Roboto-Bold"];
             var labelStyle = (Style)Application.Current.Resources["LabelStyle"];
             var headerColor = Color.FromHex("#455A7D");
             var drawerTextColor = Color.FromHex("#575757");
@@ -131,7 +131,7 @@ namespace NorraLix.Views.Vendor
                 PlaceholderColor = headerColor,
                 TextColor = headerColor,
                 Keyboard = Keyboard.Chat,
-                FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["Roboto-Light"],
+                FontFamily = (OnPlatform<string>)Application.Current.Resources["Roboto-Light"],
                 Placeholder = "Firma Adı...",
                 FontSize = 15
             };
