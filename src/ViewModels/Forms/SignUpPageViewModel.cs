@@ -225,7 +225,7 @@ namespace NorraLix.ViewModels.Forms
                 player.Play();
                 Vibration.Vibrate(150);
                 // Closes the modal sign-up page and goes back to the page beneath it.
-                await (Xamarin.Forms.Application.Current.MainPage).Navigation.PopModalAsync();
+                await Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
             }
 
 

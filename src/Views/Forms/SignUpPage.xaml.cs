@@ -52,13 +52,13 @@ namespace NorraLix.Views.Forms
 
         private async void ToHomePage(object sender, EventArgs e)
         {
-            (Application.Current).MainPage = new NavigationPage(new HomePage());
+            Application.Current.MainPage = new NavigationPage(new HomePage());
         }
 
         private async void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e)
         {
             // Pops only when MainPage is a NavigationPage with a page below this one.
-            await (Application.Current).MainPage.Navigation.PopAsync();
+            await Application.Current.MainPage.Navigation.PopAsync();
         }
     }
 }

@@ -23,8 +23,7 @@ namespace NorraLix.Views.Product
             _currentViewModel.MainCategory = category;
 
             // A null category loads the top level under id 0.
-            int catID = category == null ? 0 : category.id;
-            _currentViewModel.LoadCategories(catID);
+            _currentViewModel.LoadCategories(category == null ? 0 : category.id);
         }
 
         private async void Tapped_CategorySelect(object sender, EventArgs e)

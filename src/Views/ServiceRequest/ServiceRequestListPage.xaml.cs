@@ -119,8 +119,7 @@ namespace NorraLix.Views.ServiceRequest
             // Disabled until the detail page has been pushed, so a double tap cannot push two
             // detail pages.
             control.IsEnabled = false;
-            GestureRecognizer gestureRecognizer = control.GestureRecognizers[0] as GestureRecognizer;
-            var tapGestureRecognizer = (TapGestureRecognizer)gestureRecognizer;
+            var tapGestureRecognizer = (TapGestureRecognizer)control.GestureRecognizers[0];
             // The tapped row's model is carried as the CommandParameter of the grid's first
             // gesture recognizer, which must be a TapGestureRecognizer or the cast throws.
             NorraLix.Models.Services.ServiceRequestModel serviceRequest = tapGestureRecognizer.CommandParameter as NorraLix.Models.Services.ServiceRequestModel;
