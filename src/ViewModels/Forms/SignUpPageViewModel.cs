@@ -113,7 +113,7 @@ namespace NorraLix.ViewModels.Forms
 
         }
 
-        public async Task SingUp()
+        public async Task SignUp()
         {
 
 
@@ -225,7 +225,7 @@ namespace NorraLix.ViewModels.Forms
                 player.Play();
                 Vibration.Vibrate(150);
                 // Closes the modal sign-up page and goes back to the page beneath it.
-                await (Xamarin.Forms.Application.Current.MainPage).Navigation.PopModalAsync();
+                await Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
             }
 
 

@@ -32,14 +32,14 @@ namespace NorraLix.Views.Forms
         private async void Clicked_Signup(object sender, EventArgs e)
         {
             var control = (Syncfusion.XForms.Buttons.SfButton)sender;
-            // Disabling the button until SingUp finishes blocks a second sign-up from repeated
+            // Disabling the button until SignUp finishes blocks a second sign-up from repeated
             // taps.
             control.IsEnabled = false;
 
             Vibration.Vibrate(150);
-            await _currentViewModel.SingUp();
+            await _currentViewModel.SignUp();
 
-            // Skipped if SingUp throws, leaving the button disabled.
+            // Skipped if SignUp throws, leaving the button disabled.
             control.IsEnabled = true;
         }
 
@@ -52,13 +52,13 @@ namespace NorraLix.Views.Forms
 
         private async void ToHomePage(object sender, EventArgs e)
         {
-            (Application.Current).MainPage = new NavigationPage(new HomePage());
+            Application.Current.MainPage = new NavigationPage(new HomePage());
         }
 
         private async void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e)
         {
             // Pops only when MainPage is a NavigationPage with a page below this one.
-            await (Application.Current).MainPage.Navigation.PopAsync();
+            await Application.Current.MainPage.Navigation.PopAsync();
         }
     }
 }

@@ -100,12 +100,12 @@ namespace NorraLix.Views.ServiceRequest
             }
             else
             {
-                ServiceRequestModel s = serviceRequestModel as ServiceRequestModel;
-                if (string.IsNullOrEmpty(s.ServiceRequestNo))
+                ServiceRequestModel serviceRequest = serviceRequestModel as ServiceRequestModel;
+                if (string.IsNullOrEmpty(serviceRequest.ServiceRequestNo))
                 {
                     return false;
                 }
-                else if (s.ServiceRequestNo.Contains(searchBar.Text))
+                else if (serviceRequest.ServiceRequestNo.Contains(searchBar.Text))
                 {
                     return true;
                 }
@@ -119,12 +119,11 @@ namespace NorraLix.Views.ServiceRequest
             // Disabled until the detail page has been pushed, so a double tap cannot push two
             // detail pages.
             control.IsEnabled = false;
-            GestureRecognizer gestureRecognizer = control.GestureRecognizers[0] as GestureRecognizer;
-            var tapGestureRecornizer = (TapGestureRecognizer)gestureRecognizer;
+            var tapGestureRecognizer = (TapGestureRecognizer)control.GestureRecognizers[0];
             // The tapped row's model is carried as the CommandParameter of the grid's first
             // gesture recognizer, which must be a TapGestureRecognizer or the cast throws.
-            NorraLix.Models.Services.ServiceRequestModel s = tapGestureRecornizer.CommandParameter as NorraLix.Models.Services.ServiceRequestModel;
-            await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(s));
+            NorraLix.Models.Services.ServiceRequestModel serviceRequest = tapGestureRecognizer.CommandParameter as NorraLix.Models.Services.ServiceRequestModel;
+            await Application.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(serviceRequest));
             control.IsEnabled = true;
         }
 
