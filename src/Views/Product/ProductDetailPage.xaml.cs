@@ -2,7 +2,7 @@ using Acr.UserDialogs;
 using NorraLix.Helpers;
 using NorraLix.ViewModels.Products;
 using NorraLix.Views.Vendor;
-using Syncfusion.SfRichTextEditor.XForms;
+using Syncfusion.XForms.RichTextEditor;
 using System;
 using Xamarin.Forms;
 

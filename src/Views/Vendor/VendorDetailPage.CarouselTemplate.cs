@@ -1,6 +1,6 @@
 using FFImageLoading.Forms;
 using NorraLix.Models;
-using Syncfusion.SfComboBox.XForms;
+using Syncfusion.XForms.ComboBox;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
