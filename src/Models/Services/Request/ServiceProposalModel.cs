@@ -33,6 +33,6 @@ namespace NorraLix.Models.Services.Request
         public DateTime CreatedDate { get; set; }
 
         [JsonProperty("service_proposal_no")]
-        public string ServicePropsaolNo { get; set; }
+        public string ServiceProposalNo { get; set; }
     }
 }
