@@ -93,8 +93,8 @@ namespace NorraLix.Views.Home
         private async void Tapped_ListviewItem(object sender, EventArgs e)
         {
             Vibration.Vibrate(150);
-            Category _Categoryselectitem = ((TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0]).CommandParameter as Category;
-            await App.Current.MainPage.Navigation.PushAsync(new ServiceRequestListPage(_Categoryselectitem.id, 0));
+            Category selectedCategory = ((TapGestureRecognizer)((StackLayout)sender).GestureRecognizers[0]).CommandParameter as Category;
+            await App.Current.MainPage.Navigation.PushAsync(new ServiceRequestListPage(selectedCategory.id, 0));
         }
         private async void ToServiceRequestList(object sender, EventArgs e)
         {
@@ -156,16 +156,16 @@ namespace NorraLix.Views.Home
         {
             StackLayout stackLayout = (StackLayout)sender;
             stackLayout.IsEnabled = false;
-            ProductModel _ProductModelselectitem = ((TapGestureRecognizer)stackLayout.GestureRecognizers[0]).CommandParameter as ProductModel;
-            await App.Current.MainPage.Navigation.PushAsync(new ProductDetailPage(_ProductModelselectitem.id));
+            ProductModel selectedProduct = ((TapGestureRecognizer)stackLayout.GestureRecognizers[0]).CommandParameter as ProductModel;
+            await App.Current.MainPage.Navigation.PushAsync(new ProductDetailPage(selectedProduct.id));
             stackLayout.IsEnabled = true;
         }
         private async void To_ServiceRequest(object sender, EventArgs e)
         {
             StackLayout control = (StackLayout)sender;
             control.IsEnabled = false;
-            ServiceRequestModel _ServiceRequestModelSelectItem = ((TapGestureRecognizer)control.GestureRecognizers[0]).CommandParameter as ServiceRequestModel;
-            await App.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(_ServiceRequestModelSelectItem));
+            ServiceRequestModel selectedServiceRequest = ((TapGestureRecognizer)control.GestureRecognizers[0]).CommandParameter as ServiceRequestModel;
+            await App.Current.MainPage.Navigation.PushAsync(new ServiceRequestDetailPage(selectedServiceRequest));
             control.IsEnabled = true;
         }
 

@@ -27,8 +27,8 @@ namespace NorraLix.Views.News
             sfBorderControl.IsEnabled = false;
             // Relies on the tap recognizer being the first one on the border, as declared in the
             // template, with the card's item bound as its parameter.
-            TapGestureRecognizer _tapGestureRecognizer = (TapGestureRecognizer)sfBorderControl.GestureRecognizers[0];
-            NewsModel item = _tapGestureRecognizer.CommandParameter as NewsModel;
+            TapGestureRecognizer tapGestureRecognizer = (TapGestureRecognizer)sfBorderControl.GestureRecognizers[0];
+            NewsModel item = tapGestureRecognizer.CommandParameter as NewsModel;
 
             await Application.Current.MainPage.Navigation.PushModalAsync(new NewsDetailPage(item));
 
